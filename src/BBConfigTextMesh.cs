@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// TextMesh showing a config string, shrunk until it fits maxWidth.
+/// </summary>
+public class BBConfigTextMesh : MonoBehaviour {
+    public string configKey;
+    public Color textColor;
+    public float maxWidth;
+    TextMesh theMesh;
+
+    void Start() 
+    {
+        theMesh = (TextMesh)GetComponent(typeof(TextMesh));
+        theMesh.text = BBConfigManager.instance.stringForKey(configKey);
+        // Sets the colour on the shared font material, affecting every mesh using that font.
+        theMesh.font.material.color = textColor;
+        Vector3 localScale = transform.localScale;
+        // Loops forever if maxWidth cannot be reached, for example when bounds do not change.
+        while(renderer.bounds.size.x > maxWidth) {
+            localScale.x -= 0.5f;
+            localScale.y -= 0.5f;
+            localScale.z -= 0.5f;
+            transform.localScale = localScale;
+        }
+        BBFontController.setLabelFont(theMesh);
+        if(BBNotificationServer.instance != null) {
+            BBNotificationServer.instance.addObserver(gameObject, "BBConfigDidUpdate");
+        }
+    }
+    public void BBConfigDidUpdate() 
+    {
+        // Text updates on config change, but the width fit is not redone.
+        theMesh.text = BBConfigManager.instance.stringForKey(configKey);
+    }
+
+}

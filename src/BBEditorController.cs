@@ -1,0 +1,12 @@
+using UnityEngine;
+
+//This replaces the OnGUI - manager object....
+
+public class BBEditorController : MonoBehaviour
+{
+
+	void OnGUI ()
+	{
+	
+	}
+}
