@@ -129,7 +129,7 @@ public class BBBigImage : MonoBehaviour
 		string imageDirectory = "GAML/" + prefix + "Images/";
 
 		// Low-resolution mode reads from a separate folder, with the same fallback order.
-		if(BBOrientationController.instance.resolutionMode == BBResolutionMode.LOW)
+		if(BBOrientationController.instance.resolutionMode == OrientationResolution.Low)
 			imageDirectory = "GAML/" + prefix + "ImagesLOW/";
 		
 		shouldItWork = Resources.Load(imageDirectory + withoutName) as Texture;

@@ -9,8 +9,8 @@ public class BBFullScreenImage : MonoBehaviour {
     public string imageName = string.Empty;
     public Camera popupCamera;
     
-    public BBFader blackBackdrop;
-    public BBFader imageFader;
+    public BBSimpleFader blackBackdrop;
+    public BBSimpleFader imageFader;
     public BBInlineImage image;
 
     void Start() 

@@ -31,7 +31,7 @@ public class BBInlineImage : MonoBehaviour {
 	public void loadTexture() {
 		resourceDirectory = BBGameController.instance.book.imagesDirectory();
 		fullRezImageName = resourceDirectory;
-		if (BBOrientationController.instance.resolutionMode == BBResolutionMode.LOWREZ) {
+		if (BBOrientationController.instance.resolutionMode == OrientationResolution.Low) {
 			string lowrezPath = BBGameController.instance.book.imagesDirectoryLowrez();
 			// The low-resolution folder is used only if its imageSizeConfig asset loads, so a book
 			// without one keeps the full-size folder.

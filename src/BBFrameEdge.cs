@@ -1,0 +1,11 @@
+public enum BBFrameEdge
+{
+	NORTH_WEST,
+	NORTH_CENTER,
+	NORTH_EAST,
+	EAST,
+	SOUTH_EAST,
+	SOUTH_CENTER,
+	SOUTH_WEST,
+	WEST
+}

@@ -1,0 +1,12 @@
+public enum BBLinkType {
+	PASSAGE,
+	BLOCK,
+	COMBAT,
+	ROLL,
+	SKILL,
+	TRADE,
+	STAT,
+	ITEM,
+	RIDDLE,
+	ARROW
+}

@@ -1,0 +1,5 @@
+public enum BBTextAlignment {
+	LEFT,
+	CENTER,
+	JUSTIFY
+}
