@@ -23,7 +23,7 @@ namespace UnityEngine
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Object> doomed = new List<Object>();
 		static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
-		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
+		static readonly Dictionary<(Type, string, bool, Type), MethodInfo> methods = new Dictionary<(Type, string, bool, Type), MethodInfo>();
 		static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
 		internal static int defer, frame;
 		static bool inStep;
@@ -233,7 +233,7 @@ namespace UnityEngine
 		/// <summary>Calls a method by name (any access, declared or inherited); an IEnumerator result runs as a coroutine.</summary>
 		internal static bool Call(MonoBehaviour m, string name, object arg = null, bool hasArg = false)
 		{
-			MethodInfo mi = Method(m.GetType(), name, hasArg);
+			MethodInfo mi = Method(m.GetType(), name, hasArg, arg?.GetType());
 			if (mi == null) return false;
 			if (Run(m, mi, arg) is IEnumerator e) StartRoutine(m, e);
 			return true;
@@ -264,18 +264,19 @@ namespace UnityEngine
 			Console.Error.WriteLine("Exception: " + e);
 		}
 
-		/// <summary>Prefers a one-parameter method when there is an argument, a parameterless one when not; else the other.</summary>
-		internal static MethodInfo Method(Type type, string name, bool hasArg)
+		/// <summary>Prefers a one-parameter method when there is an argument (one whose parameter takes the argument's type first), a parameterless one when not; else the other.</summary>
+		internal static MethodInfo Method(Type type, string name, bool hasArg, Type argType = null)
 		{
-			if (methods.TryGetValue((type, name, hasArg), out MethodInfo found)) return found;
-			for (int pass = 0; pass < 2 && found == null; pass++)
+			if (methods.TryGetValue((type, name, hasArg, argType), out MethodInfo found)) return found;
+			for (int pass = 0; pass < 3 && found == null; pass++)
 			{
-				int want = (hasArg ? 1 : 0) ^ pass;
+				int want = (hasArg ? 1 : 0) ^ (pass == 2 ? 1 : 0);
 				for (Type t = type; t != null && t != typeof(Component) && found == null; t = t.BaseType)
 					foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (mi.Name == name && mi.GetParameters().Length == want && !mi.ContainsGenericParameters) { found = mi; break; }
+						if (mi.Name == name && mi.GetParameters().Length == want && !mi.ContainsGenericParameters
+							&& (pass > 0 || want == 0 || argType == null || mi.GetParameters()[0].ParameterType.IsAssignableFrom(argType))) { found = mi; break; }
 			}
-			return methods[(type, name, hasArg)] = found;
+			return methods[(type, name, hasArg, argType)] = found;
 		}
 
 		internal static Coroutine StartRoutine(MonoBehaviour m, IEnumerator routine)

@@ -1,0 +1,52 @@
+// The inventory panel (in the menu): a list per item type for one and for two columns, usable-item buttons and the stat labels.
+using UnityEngine;
+using static Build;
+
+public static partial class GameScene
+{
+	static void Inventory()
+	{
+		GameObject inv = Obj("inventory", menu, 0, 0, 0, typeof(UIPanel));
+		inv.Add<BBOrientationInventoryClipRange>();
+		GameObject button = Prefab("usableButton", UI);
+		Box(button, W * 0.6f, 30);
+		button.Add<BBInventoryUsableButton>().label = Label("usableButton", button, 0, 0);
+		foreach (bool two in new[] { false, true })
+		{
+			GameObject column = Obj(two ? "inventoryTwoColumns" : "inventoryOneColumn", inv);
+			float y = H / 2 - 120;
+			foreach (string type in new[] { "stat", "damage", "item", "usable" })
+			{
+				GameObject g = Obj("inventory_" + type, column, two && type != "stat" ? W / 4 : 0, y);
+				BBInventoryCategory cat = type == "usable" ? g.Add<BBInventoryUsable>() : g.Add<BBInventoryCategory>();
+				cat.categories = new[] { type };
+				cat.showsWhenEmpty = true;
+				cat.showInTwoColumn = two;
+				cat.listLabel = Label("inventoryList_" + type, g, 0, 0);
+				if (cat is BBInventoryUsable u)
+				{
+					u.buttonPrefab = button;
+					u.startLocalPosition = new Vector3(0, -30, -1);
+					u.height = 34;
+				}
+				y -= 70;
+			}
+		}
+		Stat<BBInventoryItemQuantity>("staminaValue", "stamina", null, 0);
+		Stat<BBInventoryStatWithMax>("skillValue", "skill", "skillMax", 1);
+		Stat<BBInventoryStatWithMax>("staminaWithMax", "stamina", "staminaMax", 2);
+		Stat<BBInventoryStatWithMax>("luckValue", "luck", "luckMax", 3);
+		Stat<BBInventoryFFSkill>("fightSkill", "skill", "skillMax", 4);
+		Stat<BBInventoryHoHFear>("fearValue", "Fear", null, 5);
+		Stat<BBInventoryItemDamage>("damageValue", null, null, 6);
+		Stat<BBInventoryItemDamageDice>("damageDice", null, null, 7);
+	}
+
+	static void Stat<T>(string name, string id, string max, int row) where T : BBInventoryItemQuantity
+	{
+		UILabel l = Label(name, menu, -W / 4 + W / 2 * (row % 2), H / 2 - 20 - 20 * (row / 2));
+		T s = l.gameObject.Add<T>();
+		if (id != null) s.itemID = id;
+		if (s is BBInventoryStatWithMax m) m.maxGameID = max;
+	}
+}

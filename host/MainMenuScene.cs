@@ -1,0 +1,132 @@
+// Scene 1: achievement wall, art gallery with the big image viewer, cloud book update, restore button, settings and effects.
+using System;
+using UnityEngine;
+using static Build;
+
+public static class MainMenuScene
+{
+	public static void Create()
+	{
+		float w = Screen.width, h = Screen.height;
+		Common.Services(true);
+		Common.Sound();
+		UIAtlas atlas = Atlas();
+		GameObject ui = Common.NGUI("MainCamera");
+		Font font = new Font("Menu");
+
+		GameObject backdrop = Obj("menuBackdrop", ui, 0, 0, 20);
+		backdrop.Add<UITexture>();
+		backdrop.Add<BBOrientationMainMenuBackdrop>().pegToTopOfScreen = true;
+		BBOrientationResolutionTexture rt = backdrop.Add<BBOrientationResolutionTexture>();
+		rt.lowRezTexture = Resources.Load("Textures/menuBackdropLOW") as Texture;
+		rt.standardRezTexture = Resources.Load("Textures/menuBackdropSD") as Texture;
+		rt.highRezTexture = Resources.Load("Textures/menuBackdropHD") as Texture;
+
+		BBConfigTextMesh title = Text("title", ui, 0, h / 2 - 24, "", font, 10).gameObject.Add<BBConfigTextMesh>();
+		title.configKey = "bookTitle";
+		title.textColor = Color.white;
+		title.maxWidth = w - 40;
+		Text("subtitle", ui, 0, h / 2 - 44, "A gamebook", new Font("Subtitle"), 6).gameObject.Add<BBFadeIn>();
+
+		// Achievement wall: six slots laid out as a table, filled in the configured order.
+		GameObject wall = Obj("achievementWall", ui, 0, h / 2 - 60, 0, typeof(BBAchievementViewController));
+		BBOrientationTable table = wall.Add<BBOrientationTable>();
+		table.portraitBounds = new Bounds(Vector3.zero, new Vector3(w, 160, 0));
+		table.landscapeBounds = new Bounds(Vector3.zero, new Vector3(w, 160, 0));
+		table.portraitCellSize = table.landscapeCellSize = new Vector2((w - 40) / 3, 70);
+		BBOrientationScaler scaler = wall.Add<BBOrientationScaler>();
+		scaler.landscapeScale = new Vector3(0.8f, 0.8f, 1);
+		for (int i = 0; i < 6; i++)
+		{
+			GameObject b = Button("achievementButton", wall, 0, 0, null, 90, 64);
+			BBAchievementButton ab = b.Add<BBAchievementButton>();
+			ab.mySprite = Sprite("thumbnail", b, 0, 6, "achReady", atlas);
+			ab.myLabel = Label("achievementName", b, 0, -24);
+		}
+
+		// Art gallery: colour and plain thumbnails of the image achievements, and the alternative cover.
+		GameObject gallery = Obj("gallery", ui, 0, -40, 0, typeof(BBArtGalleryViewController), typeof(BBOrientationDragContents));
+		string[][] thumbs = { new[] { "imgGate", "thumbGate_col" }, new[] { "imgTower", "thumbTower_col" } };
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject b = Button("galleryButton", gallery, -120 + 64 * i, 0, null, 60, 60);
+			BBBotZArtGalleryButton gb = b.Add<BBBotZArtGalleryButton>();
+			gb.achievementID = thumbs[i / 2][0];
+			gb.isColor = i % 2 == 0;
+			gb.mySprite = Sprite("thumbnail", b, 0, 0, thumbs[i / 2][1], atlas);
+			gb.mySprite.gameObject.Hide();
+			if (gb.isColor) gb.label = Label("galleryName", b, 0, -36);
+		}
+		GameObject cover = Button("galleryCover", gallery, 136, 0, null, 44, 60, typeof(BBOrientationImageRotator));
+		BBGalleryCoverButton cb = cover.Add<BBGalleryCoverButton>();
+		cb.achievementID = "achHero";
+		cb.thumbImageName = "altCoverThumb";
+		cb.forceBigTexture = Resources.Load("GAML/sampleImages/altCover") as Texture;
+		cb.mySprite = Sprite("thumbnail", cover, 0, 0, "altCoverThumb", atlas);
+		cb.mySprite.gameObject.Hide();
+		Common.BigImage(ui);
+
+		// Cloud update of the book from the bookstore (GAMEBOOK_BOOKSTORE, else a local address).
+		BBCloudDownload cloud = Obj("cloudDownload", ui, 0, -h / 2 + 60).Add<BBCloudDownload>();
+		cloud.bookURL = Environment.GetEnvironmentVariable("GAMEBOOK_BOOKSTORE") ?? "http://127.0.0.1:8765/books/";
+		cloud.configURL = cloud.bookURL + "storeConfig.json";
+		cloud.bookConfigSets = new[] {
+			new CloudConfigSet { bookID = "sample", bookKey = "gamebookPrefix", baseVersion = 1 },
+			new CloudConfigSet { bookID = "sample.fr", bookKey = "gamebookPrefix", baseVersion = 1 } };
+		cloud.statusLabel = Label("cloudStatus", cloud.gameObject, 0, 0);
+		cloud.bigBlackThing = Quad("cloudBackdrop", ui, 0, 0, -30, w, h, new Color(0, 0, 0, 0.6f)).gameObject.Hide();
+		cloud.progressBar = Obj("progressBar", ui, 0, -h / 2 + 80, -55).Hide();
+		cloud.progressObject = Quad("progress", cloud.progressBar, 0, 0, 0, 1, 1, Color.white).gameObject;
+
+		Button("restoreAchievements", ui, -80, -h / 2 + 24, "Restore", 80, 28, typeof(BBLoadGameCenterAchieves), typeof(BBOrientationHider));
+		GameObject more = Button("moreBooks", ui, 80, -h / 2 + 24, "More books", 80, 28, typeof(BBMoveOnPress));
+		more.Add<BBLoadExternalURLAction>().url = BBConfigManager.instance.stringForKey("moreBooksLink");
+		more.Add<BBLogEventAction>().param = "moreBooks";
+		more.GetComponent<BBMoveOnPress>().movementVector = new Vector3(0, -3, 0);
+		Button("clickSound", ui, 0, -h / 2 + 24, "Click", 60, 28).Add<BBPlaySoundAction>().clip = Clip("buttonClick");
+		GameObject sa = Button("standaloneButton", ui, w / 2 - 20, h / 2 - 20, "?", 24, 24, typeof(BBTestAction));
+		BBStandaloneButton sb = sa.Add<BBStandaloneButton>();
+		sb.raycastCamera = Common.uiCam;
+		sb.cullingMask = 1 << UI;
+		Button("quitButton", ui, -w / 2 + 20, h / 2 - 20, "X", 24, 24, typeof(BBNotificationAction)).Add<BBPlatformSpecifcActivator>().platforms =
+			new[] { RuntimePlatform.OSXPlayer, RuntimePlatform.WindowsPlayer, RuntimePlatform.LinuxPlayer };
+		GameObject tablet = Obj("tabletOnly", ui);
+		tablet.Add<BBOrientationTabletActivator>().activateWhenTablet = true;
+		Label("tabletNote", tablet, 0, -h / 2 + 44, "Tablet edition");
+		TextMesh fps = Text("fps", ui, w / 2 - 30, -h / 2 + 6, "", font, 4);
+		fps.gameObject.Add<BBFps>().textMesh = fps;
+		Obj("divider", ui, 0, -70, 0, typeof(BBUISpacer)).Add<BBRotationFrame>().zValue = 5;
+		Quad("splash", ui, 0, 0, -80, w, h, Color.black).gameObject.Add<BBFade>().fadeOnStart = true;
+		Quad("spinningDie", ui, w / 2 - 20, -h / 2 + 60, 0, 16, 16, Color.white).gameObject.Add<BBDynamicTexture>();
+		Obj("gameScreen", ui, 0, 0, 0, typeof(BBGameScreen));
+		Camera uiCam = Common.uiCam;
+		uiCam.gameObject.Add<BBCameraDump>().enabled = false;
+		ImageEffectBase flash = uiCam.gameObject.Add<ImageEffectBase>();
+		flash.enabled = false;
+		BBLightningEffect lightning = Obj("lightning", ui).Add<BBLightningEffect>();
+		lightning.effect = flash;
+		lightning.thunder = lightning.gameObject.Add<AudioSource>();
+		lightning.thunder.clip = Clip("thunder");
+		lightning.gameObject.Add<BBOrientationRotationStretcher>();
+
+		// Full-screen image with faders, parked to the right until shown.
+		GameObject full = Obj("fullScreenImage", ui, 3 * w, 0, -65);
+		Box(full, w, h);
+		BBFullScreenImage fi = full.Add<BBFullScreenImage>();
+		fi.popupCamera = uiCam;
+		fi.imageName = "altCover";
+		fi.blackBackdrop = Quad("fullScreenBackdrop", full, 0, 0, 0, w, h, Color.clear).gameObject.Add<BBSimpleFader>();
+		fi.imageFader = Quad("fullScreenFader", full, 0, 0, -1, w, h, Color.clear).gameObject.Add<BBSimpleFader>();
+		fi.image = Obj("fullScreenPicture", full, 0, 0, -2).Add<BBInlineImage>();
+		fi.image.imageRenderer = Quad("picture", fi.image.gameObject, 0, 0, 0, 1, 1, Color.white);
+
+		// Desktop menu: its camera hides it (and itself) on request and shows it again when a popup closes.
+		GameObject menu = Obj("desktopMenu", Menu);
+		Camera menuCam = Cam("menuCamera", menu, 0, 0, 15, 1 << Menu);
+		menuCam.gameObject.Add<BBDesktopMenuHide>();
+		Delegate(Button("hideMenu", menu, w / 2 - 30, -h / 2 + 100, "Hide", 50, 24), menuCam.gameObject, "toggleVisible");
+
+		Common.Popup(ui);
+		Common.AchievementPopup(ui);
+	}
+}
