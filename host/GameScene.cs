@@ -21,8 +21,11 @@ public static partial class GameScene
 		atlas = Atlas();
 		uiFont = new Font("UI");
 		ui = Common.NGUI();
-		// The settings, inventory and bookmark panels: parked right of the screen (nothing in the game slides them in).
+		// The settings, inventory and bookmark panels: parked right of the screen; the page buttons' "menu" button slides
+		// them in with a BBCombatSheetSlider (no tilt) and the panel's "close" button out again.
 		menu = Obj("menu", ui, 2 * W, 0);
+		BBCombatSheetSlider menuSlider = menu.Add<BBCombatSheetSlider>();
+		menuSlider.skewAngle = menuSlider.slideOffset = 0;
 		Reading();
 		PopupDice();
 		Combat();

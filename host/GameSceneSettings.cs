@@ -32,6 +32,8 @@ public static partial class GameScene
 		foreach (BBFontSizeAdjustmentAction a in topButtons.GetComponentsInChildren<BBFontSizeAdjustmentAction>()) a.fontSizeLabel = sizeLabel.GetComponent<UILabel>();
 		Button("fontStyle", topButtons, 10, 0, "Aa", 32).Add<BBFontStyleAdjustmentAction>().fontStyleLabel = Label("fontStyleName", topButtons, 50, 0);
 		Button("saveButton", topButtons, 116, 0, "Save", 44, 28, typeof(BBSaveGameAction));
+		Delegate(Button("menuButton", cheatButtons, 0, 0, "Menu"), menu, "showCombatSheet");
+		Delegate(Button("closeMenuButton", menu, W / 2 - 30, H / 2 - 20, "Close"), menu, "hideCombatSheet");
 
 		BBButtonPlacement placement = bottomButtons.Add<BBButtonPlacement>();
 		placement.freeChoiceButton = Button("freeChoiceButton", bottomButtons, -100, 0, "Choose");
