@@ -5,8 +5,8 @@ using Object = UnityEngine.Object;
 
 public static class Build
 {
-	/// <summary>Layers: pages and their words, links and images; NGUI widgets; the page-flip overlay; the fader; the desktop menu.</summary>
-	public const int Page = 8, UI = 9, Overlay = 10, Fader = 11, Menu = 12;
+	/// <summary>Layers: pages and their words, links and images; NGUI widgets; the page-flip overlay; the fader; the desktop menu; the full-screen image.</summary>
+	public const int Page = 8, UI = 9, Overlay = 10, Fader = 11, Menu = 12, Popup = 13;
 
 	/// <summary>An object under parent (taking its layer unless one is given) at a local position, with components.</summary>
 	public static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0, params Type[] comps)

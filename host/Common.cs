@@ -55,7 +55,9 @@ public static class Common
 	{
 		uiCam = Cam("uiCamera", null, 0, 0, 10, 1 << Build.UI, tag);
 		uiCam.gameObject.Add<UICamera>();
-		return Obj("ui", Build.UI);
+		GameObject root = Obj("ui", Build.UI);
+		root.Add<UIRoot>();
+		return root;
 	}
 
 	/// <summary>The modal popup: a blocker behind the content label and three buttons, each closing the panel then running its action.</summary>
@@ -89,14 +91,20 @@ public static class Common
 	{
 		GameObject a = Obj("BBAchievementPopup", ui, 0, Screen.height / 2f - 70, -40).Scale(0, 0);
 		a.Add<BBAchievementPopup>().achievementLabel = Label("achievementText", a, 0, 0);
+		// Below the top edge in either orientation.
+		BBOrientationMover m = a.Add<BBOrientationMover>();
+		m.portraitPosition = m.nonTabletPortraitPosition = new Vector3(0, Mathf.Max(Screen.width, Screen.height) / 2f - 70, -40);
+		m.landscapePosition = new Vector3(0, Mathf.Min(Screen.width, Screen.height) / 2f - 70, -40);
 	}
 
-	/// <summary>"bigImage": a full-screen backing flag (a tap on it closes the viewer) and the image canvas.</summary>
+	/// <summary>"bigImage": a full-screen backing flag (a tap on it closes the viewer; sized to the screen as it turns) and the image canvas; it turns back from a quarter turn when the screen turns.</summary>
 	public static void BigImage(GameObject ui)
 	{
 		GameObject g = Obj("bigImage", ui, 0, 0, -60);
 		BBBigImage big = g.Add<BBBigImage>();
+		g.Add<BBOrientationRotator>();
 		big.blackFlag = Quad("blackFlag", g, 0, 0, 0, Screen.width, Screen.height, Color.black).gameObject;
+		big.blackFlag.Add<BBOrientationSizer>();
 		Box(big.blackFlag, 1, 1);
 		Delegate(big.blackFlag, g, "doCloseImage");
 		big.imageCanvas = Quad("imageCanvas", g, 0, 0, -1, 1, 1, Color.white).gameObject;

@@ -6,7 +6,12 @@ public static class EditorScene
 {
 	public static void Create()
 	{
-		Cam("editorCamera", null, 0, 0, 0, 1 << UI, "MainCamera");
+		Camera cam = Cam("editorCamera", null, 0, 0, 0, 1 << UI, "MainCamera");
+		// This scene has no touch controller: a button that raycasts touches and clicks itself.
+		GameObject help = Button("standaloneButton", Obj("editorButtons", UI), Screen.width / 2f - 20, Screen.height / 2f - 20, "?", 24, 24, typeof(BBTestAction));
+		BBStandaloneButton sb = help.Add<BBStandaloneButton>();
+		sb.raycastCamera = cam;
+		sb.cullingMask = 1 << UI;
 		Obj("guiController").Add<BBGUIController>().skin = new GUISkin();
 		GameObject tagEditor = Prefab("tagEditor", 0);
 		tagEditor.Add<BBGUITagEditor>();

@@ -36,11 +36,15 @@ public static partial class GameScene
 		c.nextEnemyTitle = L("nextEnemyTitle", r, 160);
 		c.nextEnemyTitle.text = "Next";
 		c.nextEnemyName = L("nextEnemyName", r, 180);
+		c.enemyNameLabel.gameObject.Add<BBLabelContent>();
+		c.nextEnemyName.gameObject.Add<BBLabelContent>();
 		c.playerDice1 = Die("playerDie1", sheet, l - 15, y - 150);
 		c.playerDice2 = Die("playerDie2", sheet, l + 15, y - 150);
 		c.enemyDice1 = Die("enemyDie1", sheet, r - 15, y - 150);
 		c.enemyDice2 = Die("enemyDie2", sheet, r + 15, y - 150);
 		c.playerSlash = Sprite("playerSlash", sheet, l, y - 40, "slash", atlas).gameObject;
 		c.enemySlash = Sprite("enemySlash", sheet, r, y - 40, "slash", atlas).gameObject;
+		c.playerSlash.Add<BBWidgetFader>();
+		c.enemySlash.Add<BBWidgetFader>();
 	}
 }

@@ -13,10 +13,19 @@ public static partial class GameScene
 		nav.layer = Page;
 		Box(nav, 1, 1);
 		nav.Add<BBCenterNavButton>();
+		// As wide as the page camera shows the screen, in either orientation (its size stays, so a turned screen is H * H / W wide).
+		BBOrientationScaler navScale = nav.Add<BBOrientationScaler>();
+		Vector3 here = new Vector3(W, pageHeight, 1), turned = new Vector3(H * H / W, pageHeight, 1);
+		navScale.portraitScale = W < H ? here : turned;
+		navScale.landscapeScale = W < H ? turned : here;
 		Camera overlay = Cam("overlayCamera", null, 0, 20000, 5, 1 << Overlay);
-		UISprite cell = Sprite("pageCell", overlay.gameObject, 0, 0, "pageEdge", atlas);
-		cell.transform.localPosition = new Vector3(0, 0, 100);
+		// The page-turn edge, sized to the screen height when the screen is taller than it.
+		GameObject cells = Obj("pageCells", overlay.gameObject, 0, 0, 100);
+		cells.Add<BBOrientationPortraitSizer>();
+		UISprite cell = Sprite("pageCell", cells, 0, 0, "pageEdge", atlas);
 		Camera render = Cam("renderCamera", null, 0, 0, -1, 1 << Page);
+		// The orientation controller points the sprites' atlas at its high (with HDAtlases, medium) resolution copy.
+		BBOrientationController.instance.atlasSets.Add(new BBAtlasSet { referenceAtlas = atlas, mediumRezAtlas = Atlas(), highRezAtlas = Atlas() });
 		render.enabled = false;
 
 		GameObject word = Prefab("word", Page);
@@ -89,14 +98,16 @@ public static partial class GameScene
 		Sprite("spacerSprite", spacer, 0, 0, "spacer", atlas);
 		Obj("spacerController").Add<BBSpacerController>().spacerPrefab = spacer;
 
-		// Header: the book title, replaced in portrait by the section header with the section number.
+		// Header: the book title, in portrait in turn with the section header at each page turn; the section number in the top right corner.
 		GameObject header = Obj("header", ui, 0, H / 2, -1);
 		header.Add<BBOrientationEdger>().edge = BBFrameEdge.NORTH_CENTER;
 		BBConfigTextMesh title = Text("title", header, 0, -16, "", uiFont).gameObject.Add<BBConfigTextMesh>();
 		title.configKey = "bookTitle";
 		title.maxWidth = W - 40;
-		TextMesh sectionHeader = Text("sectionHeader", header, 0, -16, "", uiFont);
-		Obj("sectionNumber", sectionHeader.gameObject).Add<UILabel>().gameObject.Add<BBPageNumberDisplay>();
+		TextMesh sectionHeader = Text("sectionHeader", header, 0, -16, "Section", uiFont);
+		GameObject corner = Obj("headerCorner", ui, W / 2, H / 2, -1);
+		corner.Add<BBOrientationEdger>().edge = BBFrameEdge.NORTH_EAST;
+		Obj("sectionNumber", corner, -24, -16).Add<UILabel>().gameObject.Add<BBPageNumberDisplay>();
 		BBPortraitHeader ph = header.Add<BBPortraitHeader>();
 		ph.titleHeader = title;
 		ph.sectionHeader = sectionHeader;

@@ -21,6 +21,7 @@ public static partial class Host
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
 			if (args[i] == "--data") data = args[++i];
+			else if (args[i] == "--platform") Application.platform = Enum.Parse<RuntimePlatform>(args[++i]);
 			else if (args[i] == "--size")
 			{
 				string[] s = args[++i].Split('x');
@@ -88,7 +89,10 @@ public static partial class Host
 				string region = a.Length > 2 && !int.TryParse(a[a.Length - 1], out _) ? a[a.Length - 1] : null;
 				return Then(Tap(a[1], index, region, output));
 			case "swipe": return a.Length == 2 ? Then(Swipe(a[1])) : "swipe left|right|up|down";
-			case "click": GUI.Click(rest); return Then(null);
+			case "click":
+				if (a.Length > 2 && int.TryParse(a[a.Length - 1], out int nth)) GUI.Click(rest.Substring(0, rest.LastIndexOf(' ')).TrimEnd(), nth);
+				else GUI.Click(rest);
+				return Then(null);
 			case "type":
 				if (a.Length < 2 || !int.TryParse(a[1], out int area)) return "type <n> <text>";
 				GUI.Type(area, rest.Substring(a[1].Length).TrimStart().Replace("\\n", "\n"));

@@ -22,11 +22,15 @@ public static class MainMenuScene
 		rt.standardRezTexture = Resources.Load("Textures/menuBackdropSD") as Texture;
 		rt.highRezTexture = Resources.Load("Textures/menuBackdropHD") as Texture;
 
-		BBConfigTextMesh title = Text("title", ui, 0, h / 2 - 24, "", font, 10).gameObject.Add<BBConfigTextMesh>();
+		// What sits along the top and bottom edges rides on an edger, so it keeps to the edge as the screen turns.
+		GameObject top = Obj("menuTop", ui, 0, h / 2), bottom = Obj("menuBottom", ui, 0, -h / 2);
+		top.Add<BBOrientationEdger>().edge = BBFrameEdge.NORTH_CENTER;
+		bottom.Add<BBOrientationEdger>().edge = BBFrameEdge.SOUTH_CENTER;
+		BBConfigTextMesh title = Text("title", top, 0, -24, "", font, 10).gameObject.Add<BBConfigTextMesh>();
 		title.configKey = "bookTitle";
 		title.textColor = Color.white;
 		title.maxWidth = w - 40;
-		Text("subtitle", ui, 0, h / 2 - 44, "A gamebook", new Font("Subtitle"), 6).gameObject.Add<BBFadeIn>();
+		Text("subtitle", top, 0, -44, "A gamebook", new Font("Subtitle"), 6).gameObject.Add<BBFadeIn>();
 
 		// Achievement wall: six slots laid out as a table, filled in the configured order.
 		GameObject wall = Obj("achievementWall", ui, 0, h / 2 - 60, 0, typeof(BBAchievementViewController));
@@ -41,6 +45,7 @@ public static class MainMenuScene
 			GameObject b = Button("achievementButton", wall, 0, 0, null, 90, 64);
 			BBAchievementButton ab = b.Add<BBAchievementButton>();
 			ab.mySprite = Sprite("thumbnail", b, 0, 6, "achReady", atlas);
+			ab.mySprite.gameObject.Hide();
 			ab.myLabel = Label("achievementName", b, 0, -24);
 		}
 
@@ -67,7 +72,7 @@ public static class MainMenuScene
 		Common.BigImage(ui);
 
 		// Cloud update of the book from the bookstore (GAMEBOOK_BOOKSTORE, else a local address).
-		BBCloudDownload cloud = Obj("cloudDownload", ui, 0, -h / 2 + 60).Add<BBCloudDownload>();
+		BBCloudDownload cloud = Obj("cloudDownload", bottom, 0, 60).Add<BBCloudDownload>();
 		cloud.bookURL = Environment.GetEnvironmentVariable("GAMEBOOK_BOOKSTORE") ?? "http://127.0.0.1:8765/books/";
 		cloud.configURL = cloud.bookURL + "storeConfig.json";
 		cloud.bookConfigSets = new[] {
@@ -75,30 +80,30 @@ public static class MainMenuScene
 			new CloudConfigSet { bookID = "sample.fr", bookKey = "gamebookPrefix", baseVersion = 1 } };
 		cloud.statusLabel = Label("cloudStatus", cloud.gameObject, 0, 0);
 		cloud.bigBlackThing = Quad("cloudBackdrop", ui, 0, 0, -30, w, h, new Color(0, 0, 0, 0.6f)).gameObject.Hide();
-		cloud.progressBar = Obj("progressBar", ui, 0, -h / 2 + 80, -55).Hide();
+		cloud.progressBar = Obj("progressBar", ui, 0, -h / 2 + 80, -55).Scale(w - 40, 8).Hide();
 		cloud.progressObject = Quad("progress", cloud.progressBar, 0, 0, 0, 1, 1, Color.white).gameObject;
 
-		Button("restoreAchievements", ui, -80, -h / 2 + 24, "Restore", 80, 28, typeof(BBLoadGameCenterAchieves), typeof(BBOrientationHider));
-		GameObject more = Button("moreBooks", ui, 80, -h / 2 + 24, "More books", 80, 28, typeof(BBMoveOnPress));
+		Button("restoreAchievements", bottom, -80, 24, "Restore", 80, 28, typeof(BBLoadGameCenterAchieves), typeof(BBOrientationHider));
+		GameObject more = Button("moreBooks", bottom, 80, 24, "More books", 80, 28, typeof(BBMoveOnPress));
 		more.Add<BBLoadExternalURLAction>().url = BBConfigManager.instance.stringForKey("moreBooksLink");
 		more.Add<BBLogEventAction>().param = "moreBooks";
 		more.GetComponent<BBMoveOnPress>().movementVector = new Vector3(0, -3, 0);
-		Button("clickSound", ui, 0, -h / 2 + 24, "Click", 60, 28).Add<BBPlaySoundAction>().clip = Clip("buttonClick");
-		GameObject sa = Button("standaloneButton", ui, w / 2 - 20, h / 2 - 20, "?", 24, 24, typeof(BBTestAction));
-		BBStandaloneButton sb = sa.Add<BBStandaloneButton>();
-		sb.raycastCamera = Common.uiCam;
-		sb.cullingMask = 1 << UI;
-		Button("quitButton", ui, -w / 2 + 20, h / 2 - 20, "X", 24, 24, typeof(BBNotificationAction)).Add<BBPlatformSpecifcActivator>().platforms =
+		Button("clickSound", bottom, 0, 24, "Click", 60, 28).Add<BBPlaySoundAction>().clip = Clip("buttonClick");
+		Button("quitButton", top, -w / 2 + 20, -20, "X", 24, 24, typeof(BBNotificationAction)).Add<BBPlatformSpecifcActivator>().platforms =
 			new[] { RuntimePlatform.OSXPlayer, RuntimePlatform.WindowsPlayer, RuntimePlatform.LinuxPlayer };
 		GameObject tablet = Obj("tabletOnly", ui);
 		tablet.Add<BBOrientationTabletActivator>().activateWhenTablet = true;
-		Label("tabletNote", tablet, 0, -h / 2 + 44, "Tablet edition");
+		// On tablets the note keeps to the bottom edge as the screen turns.
+		BBOrientationTabletMover note = Label("tabletNote", tablet, 0, -h / 2 + 44, "Tablet edition").gameObject.Add<BBOrientationTabletMover>();
+		note.portraitPosition = new Vector3(0, -Mathf.Max(w, h) / 2 + 44, 0);
+		note.landscapePosition = new Vector3(0, -Mathf.Min(w, h) / 2 + 44, 0);
 		TextMesh fps = Text("fps", ui, w / 2 - 30, -h / 2 + 6, "", font, 4);
 		fps.gameObject.Add<BBFps>().textMesh = fps;
-		Obj("divider", ui, 0, -70, 0, typeof(BBUISpacer)).Add<BBRotationFrame>().zValue = 5;
+		Obj("divider", ui, 0, -70, 0, typeof(BBUISpacer), typeof(BBOrientationRotator)).Add<BBRotationFrame>().zValue = 5;
 		Quad("splash", ui, 0, 0, -80, w, h, Color.black).gameObject.Add<BBFade>().fadeOnStart = true;
 		Quad("spinningDie", ui, w / 2 - 20, -h / 2 + 60, 0, 16, 16, Color.white).gameObject.Add<BBDynamicTexture>();
-		Obj("gameScreen", ui, 0, 0, 0, typeof(BBGameScreen));
+		// Applies the screen size again and reloads the scene.
+		Delegate(Button("resolutionButton", top, w / 2 - 20, -20, "Res", 24, 24), Obj("gameScreen", ui, 0, 0, 0, typeof(BBGameScreen)), "SetResolution");
 		Camera uiCam = Common.uiCam;
 		uiCam.gameObject.Add<BBCameraDump>().enabled = false;
 		ImageEffectBase flash = uiCam.gameObject.Add<ImageEffectBase>();
@@ -108,23 +113,6 @@ public static class MainMenuScene
 		lightning.thunder = lightning.gameObject.Add<AudioSource>();
 		lightning.thunder.clip = Clip("thunder");
 		lightning.gameObject.Add<BBOrientationRotationStretcher>();
-
-		// Full-screen image with faders, parked to the right until shown.
-		GameObject full = Obj("fullScreenImage", ui, 3 * w, 0, -65);
-		Box(full, w, h);
-		BBFullScreenImage fi = full.Add<BBFullScreenImage>();
-		fi.popupCamera = uiCam;
-		fi.imageName = "altCover";
-		fi.blackBackdrop = Quad("fullScreenBackdrop", full, 0, 0, 0, w, h, Color.clear).gameObject.Add<BBSimpleFader>();
-		fi.imageFader = Quad("fullScreenFader", full, 0, 0, -1, w, h, Color.clear).gameObject.Add<BBSimpleFader>();
-		fi.image = Obj("fullScreenPicture", full, 0, 0, -2).Add<BBInlineImage>();
-		fi.image.imageRenderer = Quad("picture", fi.image.gameObject, 0, 0, 0, 1, 1, Color.white);
-
-		// Desktop menu: its camera hides it (and itself) on request and shows it again when a popup closes.
-		GameObject menu = Obj("desktopMenu", Menu);
-		Camera menuCam = Cam("menuCamera", menu, 0, 0, 15, 1 << Menu);
-		menuCam.gameObject.Add<BBDesktopMenuHide>();
-		Delegate(Button("hideMenu", menu, w / 2 - 30, -h / 2 + 100, "Hide", 50, 24), menuCam.gameObject, "toggleVisible");
 
 		Common.Popup(ui);
 		Common.AchievementPopup(ui);

@@ -63,6 +63,11 @@ public class BBConfigManager {
 		addEntries(tempConfig, entries);
 	}
 
+	public void resetTempConfig() {
+		tempConfig.Clear();
+		configDidUpdate();
+	}
+
 	void addEntries(Hashtable layer, Hashtable entries) {
 		if (entries == null) {
 			return;

@@ -24,9 +24,8 @@ public class BBDesktopMenuHide : MonoBehaviour
 	public void toggleVisible()
 	{
 		gameObject.camera.enabled = !gameObject.camera.enabled;
-		// The parent follows the camera state while this object itself stays active to keep
-		// receiving notifications.
-		gameObject.transform.parent.gameObject.SetActive( gameObject.camera.enabled );
+		// The parent stays active, as a hidden parent would hide this object too and no
+		// notification would reach it.
 		gameObject.SetActive( true );
 	}
 }

@@ -73,6 +73,47 @@ public class BBEditorGUI : MonoBehaviour
 		
 	}
 
+	void OnGUI()
+	{
+		GUI.skin = skin;
+		if(!windowIsOpen)
+		{
+			drawOpenEditorButton();
+			return;
+		}
+		if(theCharacter == null)
+			preloadData();
+		drawWindow();
+		drawNavButtons();
+		drawCloseButton();
+		if(mode == "Inventory")
+			drawPickup();
+		else if(mode == "Go To Section")
+			drawSection();
+		else if(mode == "Achievements")
+			drawNote(achievementsNote());
+		else if(mode == "Configuration")
+			drawConfig();
+	}
+
+	/// <summary>
+	/// One line for each achievement of the book: its name and whether it is gained.
+	/// </summary>
+	string achievementsNote()
+	{
+		string note = string.Empty;
+		foreach(string type in new string[] {"achievement", "imageAchievement"})
+		{
+			foreach(Hashtable record in BBGameController.instance.book.gameObjectsOfType(type))
+			{
+				BBAchievement achievement = new BBAchievement(record);
+				bool gained = BBAchievementController.instance.hasGainedAchievement(achievement);
+				note += achievement.description + (gained ? ": gained\n" : ": not gained\n");
+			}
+		}
+		return note;
+	}
+
 	private void drawWindow()
 	{
 

@@ -271,6 +271,7 @@ public class BBFFCombatController : MonoBehaviour {
 
 		enemyIndex ++;
 		setEnemy(enemyIndex);
+		updateLabels();
 
 		string nextEnemyName = enemyRecord["name"] as string;
 
@@ -328,8 +329,7 @@ public class BBFFCombatController : MonoBehaviour {
 	/// <summary>
 	/// Looks for a JSON config keyed by the current round number, for example "ffcombat config
 	/// update round 3". When found, it merges the entries as temporary config and rebuilds both
-	/// skills, because the skill offsets may have changed. The weapon bonus added in startCombat is
-	/// not re-added here.
+	/// skills, because the skill offsets may have changed.
 	/// </summary>
 	public void checkForRoundBasedConfigUpdate()
 	{
@@ -345,6 +345,8 @@ public class BBFFCombatController : MonoBehaviour {
 		// Update player and enemy skill values
 		playerSkill = character.inventoryItemQuantity( BBConfigManager.instance.stringForKey( "skill gameID") );
 		playerSkill += BBConfigManager.instance.intForKey( "ffplayer skill offset");
+		BBInventoryItem bestItem = character.bestDamage();
+		if (bestItem != null) playerSkill += bestItem.baseValue;
 
 		enemySkill = BBSystemHelper.intFromHashObject( enemyRecord["attackValue"] );
 		enemySkill += BBConfigManager.instance.intForKey( "ffenemy skill offset" );
@@ -735,6 +737,7 @@ public class BBFFCombatController : MonoBehaviour {
 			popupMessage = BBConfigManager.instance.stringForKey("unlucky combat popup player hit").Replace("<insert>", attackDifferenceString);
 		}
 
+		updateLabels();
 		BBUIPopupPanel.sharedPopupPanel.setPopupContents( popupMessage );
 	}
 

@@ -31,7 +31,7 @@ public class BBFps : MonoBehaviour
 		if( timeleft <= 0.0f )
 		{
 			// display two fractional digits (f2 format)
-			currentFPS = accum / frames / updateInterval;
+			currentFPS = accum / frames;
 			textMesh.text = version + ":" + currentFPS.ToString("f2");
 			timeleft = updateInterval;
 			accum = 0.0f;

@@ -148,8 +148,25 @@ public class BBGUISectionEditor : MonoBehaviour
 		
 	}
 	
+	/// <summary>
+	/// The editors' tokens, with their texts, become the book's section; the book is saved to the
+	/// documents folder, from where it loads from now on.
+	/// </summary>
 	public void saveCurrentSection()
 	{
+		// Nothing is shown before the first section.
+		if(tagEditors.Count == 0)
+			return;
+		contentChunks.Clear();
+		foreach(BBGUITagEditor tagEditor in tagEditors)
+		{
+			if((tagEditor.theTag["type"] as string) == "text")
+				tagEditor.theTag["value"] = tagEditor.contents;
+			contentChunks.Add(tagEditor.theTag);
+		}
+		theBook.masterTable["section_" + sectionID] = new ArrayList(contentChunks);
+		theBook.cacheSectionWithID(sectionID);
+		theBook.saveBookToPersistentStorage();
 	}
 	
 	public void clearTagEditors()

@@ -116,5 +116,9 @@ public class BBGameController : MonoBehaviour {
 		}
 		character = savedCharacter;
 		loadCurrentCharacterSection();
+		// The inventory displays read the restored items anew.
+		if (BBNotificationServer.instance != null) {
+			BBNotificationServer.instance.postNotification("BBItemWasUsedNotification");
+		}
 	}
 }

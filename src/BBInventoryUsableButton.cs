@@ -17,7 +17,7 @@ public class BBInventoryUsableButton : MonoBehaviour
 
 	/// <summary>
 	/// One fewer of the item, and its statValue added to its statID stat (from the book's record
-	/// when the character holds none).
+	/// when the character holds none); then the labels and the lists (this button's too) are redone.
 	/// </summary>
 	void doTouchUp()
 	{
@@ -25,10 +25,9 @@ public class BBInventoryUsableButton : MonoBehaviour
 		character.dropItemWithID(item.gameID, 1);
 		character.pickupItemWithID(item.statID, item.statValue);
 		BBNotificationServer.instance.postNotification("BBItemWasUsedNotification");
-		setInventoryItem(item);
-		if(item.quantity < 1)
+		foreach(BBInventoryCategory category in FindObjectsOfType(typeof(BBInventoryCategory)))
 		{
-			gameObject.SetActive(false);
+			category.updateDisplay();
 		}
 	}
 }

@@ -16,6 +16,9 @@ public class BBItemLink : BBPopupLink
 		
 		if (record["description"] != null)
 			tradeDescription = record["description"] as string;
+		
+		if (record["maximumAllowed"] != null)
+			maximumAllowed = BBSystemHelper.intFromHashObject(record["maximumAllowed"]);
 	}
 	
 	public override BBLinkType activeLinkType()

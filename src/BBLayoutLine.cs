@@ -91,7 +91,7 @@ public class BBLayoutLine {
 	public void layoutCenterAlign() {
 		float diff = maxX - insertionPoint.x;
 		// Takes back the trailing space added after the last word before halving the gap.
-		diff -= spaceWidth;
+		diff += spaceWidth;
 		diff /= 2;
 		
 		Vector3 tmpVect;

@@ -16,8 +16,7 @@ public class BBLoadScenePicker : MonoBehaviour
 			Instantiate( mainMenuLoader );
 			return;
 		}
-		// On iPhone the only action is a delayed call to loadiOS, whose body is empty, so nothing
-		// is instantiated here.
+		// On iPhone the same choice is made a moment later, in loadiOS.
 		if( Application.platform == RuntimePlatform.IPhonePlayer )
 		{
 			Invoke( "loadiOS", 0.25f );
@@ -47,6 +46,13 @@ public class BBLoadScenePicker : MonoBehaviour
 	
 	public void loadiOS()
 	{
+		if( !BBSystemHelper.systemIsHigherThan( osVersionForVideo ) )
+		{
+			loadMainMenu();
+			return;
+		}
+		PlayerPrefs.SetInt( "BBSkipIntro", 1 );
+		Instantiate( introLoader );
 	}
 	
 	public void loadMainMenu()

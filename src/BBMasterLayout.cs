@@ -231,7 +231,6 @@ public class BBMasterLayout : MonoBehaviour {
         if ( gameController == null || gameController.section == null ) return;
 
         StartCoroutine( doReflowWithSection( gameController.section,false ) );
-        pageFlipper.updatePageMarker();
 
     }
 
@@ -346,11 +345,11 @@ public class BBMasterLayout : MonoBehaviour {
 
             // Moves the camera to its page once that page exists, so the reader's position
             // survives a reflow.
-            if ( pageCount == pageFlipper.pageIndex ) {
+            pageCount++;
+            if ( pageCount == pageFlipper.pageIndex + 1 ) {
                 pageFlipper.resetCameraToIndex();
             }
 
-            pageCount++;
             yield return null;
         }
 

@@ -70,7 +70,14 @@ public class BBRollLink : BBPopupLink {
 		BBUIPopupPanel.sharedPopupPanel.showPopup();
 	}
 
+	/// <summary>
+	/// OK: the dice are cleared, as combat clears them when it ends, then the roll completes.
+	/// </summary>
 	public override void performPopupButtonAction(int actionIndex) {
+		GameObject thrower = GameObject.Find("DiceThrower");
+		if (thrower != null) {
+			thrower.GetComponent<BBDiceThrower>().reset();
+		}
 		finishPopup();
 	}
 

@@ -26,10 +26,17 @@ public class BBSection {
 		reparseContent(null);
 	}
 
+	static BBSection configSection;
+
 	/// <summary>
-	/// The section's config tokens become temp config.
+	/// The section's config tokens become temp config: a new section's replace the temp layer, the
+	/// same section's (a reflow) are added again, so combat's round updates stay.
 	/// </summary>
 	public void applyConfigs() {
+		if (configSection != this) {
+			configSection = this;
+			BBConfigManager.instance.resetTempConfig();
+		}
 		foreach (Hashtable config in configs) {
 			BBConfigManager.instance.addTempConfigEntries(config);
 		}

@@ -40,4 +40,11 @@ public class BBStoryLinkAction : MonoBehaviour {
 	public void popupRollDidComplete() {
 		linkDelegate.rollDidComplete();
 	}
+
+	/// <summary>
+	/// Sent by the link manager after a turn: reads the target section into the book's cache.
+	/// </summary>
+	void preloadSection() {
+		BBGameController.instance.book.sectionWithID(storyLink.section);
+	}
 }

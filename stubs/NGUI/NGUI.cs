@@ -94,3 +94,17 @@ public class UICamera : MonoBehaviour
 		if (!down) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 }
+
+/// <summary>On the widgets' root: NGUI's pixel-perfect root. Its camera keeps the size it started with, so the root scales by the start height over the screen height and a unit stays one screen pixel after the screen turns.</summary>
+public class UIRoot : MonoBehaviour
+{
+	float startHeight;
+
+	void Awake() => startHeight = Screen.height;
+
+	void Update()
+	{
+		float s = startHeight / Screen.height;
+		transform.localScale = new Vector3(s, s, 1);
+	}
+}

@@ -15,6 +15,7 @@ namespace UnityEngine
 
 		static List<Control> pass;
 		static string click;
+		static int clickSkip;
 		static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
 		static int areas;
 
@@ -22,8 +23,8 @@ namespace UnityEngine
 		/// <summary>The controls of the last complete OnGUI pass, in call order.</summary>
 		public static List<Control> lastPass { get; private set; } = new List<Control>();
 
-		/// <summary>In the next pass, the first Button with this text returns true (once).</summary>
-		public static void Click(string label) => click = label;
+		/// <summary>In the next pass, the index-th Button (0-based) with this text returns true (once).</summary>
+		public static void Click(string label, int index = 0) { click = label; clickSkip = index; }
 		/// <summary>In the next pass, the n-th TextArea (0-based, call order) returns text (once).</summary>
 		public static void Type(int n, string text) => typed[n] = text;
 
@@ -41,7 +42,7 @@ namespace UnityEngine
 		{
 			if (pass == null) return false;
 			Add("Button", position, text);
-			if (click == null || click != text) return false;
+			if (click == null || click != text || clickSkip-- > 0) return false;
 			click = null;
 			return true;
 		}

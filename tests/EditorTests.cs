@@ -1,0 +1,43 @@
+using System.IO;
+using Xunit;
+
+public class EditorTests
+{
+	[Fact]
+	public void TheDebugEditorPicksUpListsSearchesAndJumps()
+	{
+		TestGame.Fresh();
+		TestGame.Load("newGame");
+		BBCharacter c = BBGameController.instance.character;
+		c.pickupItemWithID("luck", 8);
+		int charm = BBGameController.instance.book.allGameIDs().IndexOf("luckyCharm");
+		string shown = TestGame.Commands("click Editor", "click pickup " + charm, "click pickup " + charm, "click drop " + charm, "show");
+		Assert.Contains("gui Label \"luckyCharm(1)\"", shown);
+		Assert.Contains("gui Button \"Editor\"", TestGame.Commands("click Close", "show"));
+		Assert.Equal(9, c.inventoryItemQuantity("luck"));
+
+		shown = TestGame.Commands("click Editor", "click Achievements", "show");
+		Assert.Contains("Ready: roll all your scores: not gained", shown);
+		shown = TestGame.Commands("click Configuration", "type 0 inventory no", "show");
+		Assert.Contains("gui Label \"Your pack holds nothing of note.\"", shown);
+		Assert.DoesNotContain("gamebookPrefix", shown);
+
+		shown = TestGame.Commands("click Go To Section", "type 0 4", "click GO!", "show");
+		Assert.Contains("(section 4)", shown);
+	}
+
+	[Fact]
+	public void TheSectionEditorSplitsOnANewlineAndSavesTheBookForTheGame()
+	{
+		string dir = TestGame.Fresh();
+		TestGame.Load("newGame");
+		TestGame.Load("editor");
+		string shown = TestGame.Commands("type 1 Edited first part.\\nEdited second part.", "show");
+		Assert.Contains("gui TextArea \"Edited first part.\"", shown);
+		Assert.Contains("gui TextArea \"Edited second part.\"", shown);
+
+		TestGame.Commands("click Save", "scene newGame");
+		Assert.Contains("Edited first part. Edited second part.", TestGame.Commands("show"));
+		Assert.Contains("Edited second part.", File.ReadAllText(Path.Combine(dir, "sample_external.txt")));
+	}
+}
