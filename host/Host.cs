@@ -176,7 +176,7 @@ public static partial class Host
 		return found.OrderBy(t => -Mathf.RoundToInt(t.p.y)).ThenBy(t => t.p.x).Select(t => t.g).ToList();
 	}
 
-	/// <summary>A screen point on the object (in its left or right quarter when asked) where a touch really lands on it.</summary>
+	/// <summary>A screen point on the object (in its middle half, or its left or right quarter when asked) where a touch really lands on it.</summary>
 	static Vector2 TouchPoint(GameObject g, string region, out string covered)
 	{
 		OnScreen(g, out Vector2 c, out Camera cam);
@@ -188,7 +188,7 @@ public static partial class Host
 		for (int j = 0; j <= 8; j++)
 			for (int i = 0; i <= 8; i++)
 			{
-				float dx = (i % 2 == 0 ? 1 : -1) * (i + 1) / 2 * hw / (region == null ? 5 : 20);
+				float dx = (i % 2 == 0 ? 1 : -1) * (i + 1) / 2 * hw / (region == null ? 10 : 20);
 				float dy = (j % 2 == 0 ? 1 : -1) * (j + 1) / 2 * hh / 5;
 				Vector2 p = new Vector2(x0 + dx, c.y + dy);
 				if (p.x >= 0 && p.y >= 0 && p.x < Screen.width && p.y < Screen.height && HitAt(p) == g) { covered = null; return p; }
