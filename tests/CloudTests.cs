@@ -60,14 +60,20 @@ public class CloudTests
 		Assert.Equal(fetch, cloud.needToLoadBookWithManifest(manifest, set));
 	}
 
-	[Fact]
-	public void WithTheServerDownTheStatusSaysWhatFailed()
+	static int ClosedPort()
 	{
-		TestGame.Fresh();
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
+		return port;
+	}
+
+	[Fact]
+	public void WithTheServerDownTheStatusSaysWhatFailed()
+	{
+		TestGame.Fresh();
+		int port = ClosedPort();
 		Menu("http://127.0.0.1:" + port + "/books/");
 		Assert.Contains("cloudStatus: ERROR Could not load mainfest file: http://127.0.0.1:" + port + "/books/sample/manifest.txt", TestGame.Commands("show"));
 	}
@@ -76,14 +82,18 @@ public class CloudTests
 	public void CancelHidesTheBarAndTheBookIsNotSaved()
 	{
 		string dir = TestGame.Fresh();
+		// The first request of a process is slow (the HTTP stack loads): made here, it does not eat the watchdog's time.
+		WWW warmUp = new WWW("http://127.0.0.1:" + ClosedPort() + "/");
+		while (!warmUp.isDone) Thread.Sleep(10);
 		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
 		server.Start();
 		ManualResetEventSlim release = new ManualResetEventSlim();
 		Task.Run(() => Serve(server, release));
 		try
 		{
-			// The manifest comes after half a second of real time: the watchdog must still be waiting.
+			// The manifest comes after a quarter of a second of real time: the watchdog must still be waiting.
 			BBCloudDownload cloud = Menu("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/books/");
+			for (int i = 0; i < 100 && !cloud.progressBar.activeSelf; i++) TestGame.Run(0.1f);
 			Assert.Contains("popup: " + BBConfigManager.instance.stringForKey("update popup"), TestGame.Commands("show"));
 			Assert.True(cloud.progressBar.activeSelf && cloud.bigBlackThing.activeSelf);
 
@@ -97,7 +107,7 @@ public class CloudTests
 		finally { release.Set(); server.Stop(); }
 	}
 
-	/// <summary>Answers the manifest after half a second, and sends a book's first bytes, the rest once released.</summary>
+	/// <summary>Answers the manifest after a quarter of a second, and sends a book's first bytes, the rest once released.</summary>
 	static void Serve(TcpListener server, ManualResetEventSlim release)
 	{
 		try
@@ -111,7 +121,7 @@ public class CloudTests
 				while (reader.ReadLine()?.Length > 0) { }
 				bool manifest = request.Contains("manifest.txt");
 				byte[] body = Encoding.UTF8.GetBytes(manifest ? "2_slow" : "{\"map\": {}, \"meta\": []}");
-				if (manifest) Thread.Sleep(500);
+				if (manifest) Thread.Sleep(250);
 				s.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
 				s.Write(body, 0, 4);
 				s.Flush();
