@@ -141,14 +141,6 @@ public static partial class Host
 
 	// Touches
 
-	/// <summary>The object the game's touch controller would find at a screen point (cameras by depth, highest first).</summary>
-	public static GameObject HitAt(Vector2 p)
-	{
-		foreach (Camera c in Camera.allCameras.Reverse())
-			if (Physics.Raycast(c.ScreenPointToRay(p), out RaycastHit hit, Mathf.Infinity, c.cullingMask)) return hit.transform.gameObject;
-		return null;
-	}
-
 	/// <summary>The enabled camera (highest depth first) that sees this layer.</summary>
 	public static Camera CameraFor(GameObject g) => Camera.allCameras.Reverse().FirstOrDefault(c => (c.cullingMask & (1 << g.layer)) != 0);
 
@@ -191,9 +183,9 @@ public static partial class Host
 				float dx = (i % 2 == 0 ? 1 : -1) * (i + 1) / 2 * hw / (region == null ? 10 : 20);
 				float dy = (j % 2 == 0 ? 1 : -1) * (j + 1) / 2 * hh / 5;
 				Vector2 p = new Vector2(x0 + dx, c.y + dy);
-				if (p.x >= 0 && p.y >= 0 && p.x < Screen.width && p.y < Screen.height && HitAt(p) == g) { covered = null; return p; }
+				if (p.x >= 0 && p.y >= 0 && p.x < Screen.width && p.y < Screen.height && BBTouchController.objectAtPoint(p) == g) { covered = null; return p; }
 			}
-		GameObject other = HitAt(new Vector2(x0, c.y));
+		GameObject other = BBTouchController.objectAtPoint(new Vector2(x0, c.y));
 		covered = other == null ? "nothing" : other.name;
 		return new Vector2(x0, c.y);
 	}

@@ -74,7 +74,6 @@ public static class MainMenuScene
 		// Cloud update of the book from the bookstore (GAMEBOOK_BOOKSTORE, else a local address).
 		BBCloudDownload cloud = Obj("cloudDownload", bottom, 0, 60).Add<BBCloudDownload>();
 		cloud.bookURL = Environment.GetEnvironmentVariable("GAMEBOOK_BOOKSTORE") ?? "http://127.0.0.1:8765/books/";
-		cloud.configURL = cloud.bookURL + "storeConfig.json";
 		cloud.bookConfigSets = new[] {
 			new CloudConfigSet { bookID = "sample", bookKey = "gamebookPrefix", baseVersion = 1 },
 			new CloudConfigSet { bookID = "sample.fr", bookKey = "gamebookPrefix", baseVersion = 1 } };

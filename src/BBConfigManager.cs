@@ -96,17 +96,10 @@ public class BBConfigManager {
 	}
 
 	/// <summary>
-	/// Null for a missing key; numbers and bools come back as text.
+	/// Null for a missing key.
 	/// </summary>
 	public string stringForKey(string key) {
-		object value = configuration[key];
-		if (value == null || value is string) {
-			return value as string;
-		}
-		if (value is bool) {
-			return (bool)value ? "true" : "false";
-		}
-		return System.Convert.ToString(value, CultureInfo.InvariantCulture);
+		return configuration[key] as string;
 	}
 
 	public int intForKey(string key) {

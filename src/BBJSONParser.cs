@@ -83,16 +83,10 @@ public static class BBJSONParser {
 				writeObject(writer, item);
 			}
 			writer.WriteEndArray();
-		} else if (value is float) {
-			writer.WriteNumberValue((float)value);
 		} else if (value is double) {
 			writer.WriteNumberValue((double)value);
-		} else if (value is decimal) {
-			writer.WriteNumberValue((decimal)value);
-		} else if (value is System.IConvertible) {
-			writer.WriteNumberValue(System.Convert.ToInt64(value));
 		} else {
-			writer.WriteStringValue(value.ToString());
+			writer.WriteNumberValue((int)value);
 		}
 	}
 }

@@ -196,9 +196,9 @@ public class BBLayoutSection {
                 continue;
             }
 
-            // A soft page break was passed on this page, yet the content still overflows. The
-            // page is redone from its first token with every soft page break forced, so the page
-            // ends at the break instead of splitting what follows it.
+            // A soft page break was accepted on this page, yet the content still overflows. The
+            // page is redone from its first token with every later page break ignored, so the text
+            // packs tightly instead of leaving a gap.
             if ( pageBreakPage == thisPage ) {
                 forceAllPageBreaks = true;
                 resetPageLayout();

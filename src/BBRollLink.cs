@@ -40,16 +40,15 @@ public class BBRollLink : BBPopupLink {
 	}
 
 	/// <summary>
-	/// Rolls at once with quick dice on (PlayerPrefs BBQuickdiceOn) or without a dice thrower;
-	/// else the thrower sends the values to popupDelegate, which hands them back here.
+	/// Rolls at once with quick dice on (PlayerPrefs BBQuickdiceOn); else the scene's dice thrower
+	/// sends the values to popupDelegate, which hands them back here.
 	/// </summary>
 	public override void doPopup() {
-		GameObject thrower = GameObject.Find("DiceThrower");
-		if (PlayerPrefs.GetInt("BBQuickdiceOn", 0) == 1 || thrower == null) {
+		if (PlayerPrefs.GetInt("BBQuickdiceOn", 0) == 1) {
 			rollDidFinishWithValues(randomDiceValues(diceCount));
 			return;
 		}
-		BBDiceThrower diceThrower = thrower.GetComponent<BBDiceThrower>();
+		BBDiceThrower diceThrower = GameObject.Find("DiceThrower").GetComponent<BBDiceThrower>();
 		diceThrower.rollDelegate = popupDelegate;
 		diceThrower.delegateMessage = "rollDidFinishWithValues";
 		diceThrower.throwDice(diceCount);
@@ -74,10 +73,7 @@ public class BBRollLink : BBPopupLink {
 	/// OK: the dice are cleared, as combat clears them when it ends, then the roll completes.
 	/// </summary>
 	public override void performPopupButtonAction(int actionIndex) {
-		GameObject thrower = GameObject.Find("DiceThrower");
-		if (thrower != null) {
-			thrower.GetComponent<BBDiceThrower>().reset();
-		}
+		GameObject.Find("DiceThrower").GetComponent<BBDiceThrower>().reset();
 		finishPopup();
 	}
 

@@ -99,7 +99,7 @@ public class BBTouchController : MonoBehaviour
 		}
 	}
 
-	GameObject objectAtPoint(Vector2 point)
+	public static GameObject objectAtPoint(Vector2 point)
 	{
 		Camera[] cameras = Camera.allCameras;
 		System.Array.Sort(cameras, (a, b) => b.depth.CompareTo(a.depth));

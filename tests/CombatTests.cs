@@ -1,6 +1,5 @@
 // Combat: a fight link through the host, then the rules of BBFFCombatController with chosen dice.
 using System.Collections;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -38,24 +37,13 @@ public class CombatTests
 		return TestGame.Commands("show");
 	}
 
-	static string LinkState(string words)
-	{
-		for (int page = 0; page < 5; page++)
-		{
-			Match m = Regex.Match(TestGame.Commands("show"), @"\[" + words + @"\] \((\w+)(: tap \S+ \d+)?");
-			if (m.Success) return m.Groups[1].Value + m.Groups[2].Value;
-			TestGame.Commands("tap navStrip right");
-		}
-		return null;
-	}
-
 	[Fact]
 	public void FightLinkBeatsBothBanditsAndOpensTheWinLink()
 	{
 		BBCharacter ch = NewGame(30, 20, 9);
 		(Object.FindObjectOfType(typeof(BBMasterLayout)) as BBMasterLayout).linkActionTo(8);
 		TestGame.Run(3);
-		string s = TestGame.Commands(LinkState("Fight the bandits").Replace("active: ", ""), "show");
+		string s = TestGame.Commands(TestGame.ActiveLink("Fight the bandits"), "show");
 		Assert.Contains("enemyName: Bandit Archer", s);
 		Assert.Contains("nextEnemyName: Bandit Captain", s);
 		bool fell = false, slashFaded = false;
@@ -76,7 +64,7 @@ public class CombatTests
 		TestGame.Commands("tap popupButton0");
 		Assert.DoesNotContain("enemyName", TestGame.Commands("show"));
 		Assert.Equal(1, ch.inventoryItemQuantity("fightBanditsWIN"));
-		Assert.Equal("active", LinkState("down into the cellar").Split(':')[0]);
+		TestGame.ActiveLink("down into the cellar");
 		Assert.Empty(Engine.errors);
 	}
 

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -19,15 +18,7 @@ public class HostTests
 
 		// Roll the three scores and take the three marks; each closes with the popup's first button.
 		for (int i = 0; i < 6; i++) Assert.DoesNotContain("error", TestGame.Commands("tap Autoplay_activeLink 0", "tap popupButton0"));
-		string tap = null;
-		for (int page = 0; page < 5 && tap == null; page++)
-		{
-			Match m = Regex.Match(TestGame.Commands("show"), @"\[set out on the road\] \(active: (tap \S+ \d+)\)");
-			if (m.Success) tap = m.Groups[1].Value;
-			else TestGame.Commands("tap navStrip right");
-		}
-		Assert.NotNull(tap);
-		Assert.Contains("(section 2)", TestGame.Commands(tap, "show"));
+		Assert.Contains("(section 2)", TestGame.Commands(TestGame.ActiveLink("set out on the road"), "show"));
 		Assert.Empty(Engine.errors);
 
 		StringWriter output = new StringWriter();

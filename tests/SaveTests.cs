@@ -1,24 +1,11 @@
 // Saving, continuing and bookmarks (issue 9).
 using System.Collections;
 using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class SaveTests
 {
-	/// <summary>Taps the active link with these words, flipping forward through the section until it shows.</summary>
-	static void Follow(string words)
-	{
-		for (int page = 0; page < 6; page++)
-		{
-			Match m = Regex.Match(TestGame.Commands("show"), @"\[" + words + @"\] \(active: (tap \S+ \d+)\)");
-			if (m.Success) { TestGame.Commands(m.Groups[1].Value); return; }
-			TestGame.Commands("tap navStrip right");
-		}
-		Assert.Fail("no active link: " + words);
-	}
-
 	[Fact]
 	public void ThreeSectionsGiveThreeBookmarksOneGoesBackToItsSaveAndARestartContinuesTheNewest()
 	{
@@ -27,9 +14,8 @@ public class SaveTests
 		TestGame.Commands("scene newGame");
 		Assert.Contains("bookmarkNote: No bookmarks yet", TestGame.Commands("swipe up", "tap menuButton", "show", "tap closeMenuButton", "swipe up"));
 		for (int i = 0; i < 6; i++) TestGame.Commands("tap Autoplay_activeLink 0", "tap popupButton0");
-		Follow("set out on the road");
-		Follow("Go straight to the ford");
-		Follow("Roll two dice to judge the crossing");
+		foreach (string words in new[] { "set out on the road", "Go straight to the ford", "Roll two dice to judge the crossing" })
+			TestGame.Commands(TestGame.ActiveLink(words));
 		TestGame.Commands("tap popupButton0");
 		BBCharacter hero = BBGameController.instance.character;
 		Assert.Equal(1, hero.inventoryItemQuantity("fordRoll"));

@@ -1,7 +1,9 @@
 // Shared test set-up: a fresh game on a temporary data folder, scenes built by the host, frames and host commands.
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
+using Xunit;
 
 public static class TestGame
 {
@@ -40,5 +42,18 @@ public static class TestGame
 			if (error != null) output.WriteLine("error: " + error);
 		}
 		return output.ToString();
+	}
+
+	/// <summary>Flips forward through the section until the active link with these words shows; returns its tap command (fails the test when it does not show).</summary>
+	public static string ActiveLink(string words)
+	{
+		for (int page = 0; page < 6; page++)
+		{
+			Match m = Regex.Match(Commands("show"), @"\[" + words + @"\] \(active: (tap \S+ \d+)\)");
+			if (m.Success) return m.Groups[1].Value;
+			Commands("tap navStrip right");
+		}
+		Assert.Fail("no active link: " + words);
+		return null;
 	}
 }

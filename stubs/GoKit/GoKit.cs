@@ -10,11 +10,10 @@ public class GoTween
 	Vector3 from, to;
 	float duration, elapsed;
 
-	internal static GoTween Start(Transform t, bool angles, float duration, Vector3 end, bool isRelative)
+	internal static GoTween Start(Transform t, bool angles, float duration, Vector3 end)
 	{
 		all.RemoveAll(w => ReferenceEquals(w.target, t) && w.angles == angles);
-		Vector3 from = angles ? t.localEulerAngles : t.localPosition;
-		GoTween tw = new GoTween { target = t, angles = angles, from = from, to = isRelative ? from + end : end, duration = duration };
+		GoTween tw = new GoTween { target = t, angles = angles, from = angles ? t.localEulerAngles : t.localPosition, to = end, duration = duration };
 		if (duration <= 0) tw.Apply(1);
 		else all.Add(tw);
 		return tw;
@@ -41,6 +40,6 @@ public class GoTween
 
 public static class GoKitTweenExtensions
 {
-	public static GoTween localPositionTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false) => GoTween.Start(self, false, duration, endValue, isRelative);
-	public static GoTween localEularAnglesTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false) => GoTween.Start(self, true, duration, endValue, isRelative);
+	public static GoTween localPositionTo(this Transform self, float duration, Vector3 endValue) => GoTween.Start(self, false, duration, endValue);
+	public static GoTween localEularAnglesTo(this Transform self, float duration, Vector3 endValue) => GoTween.Start(self, true, duration, endValue);
 }

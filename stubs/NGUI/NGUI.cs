@@ -69,7 +69,7 @@ public static class NGUITools
 	}
 }
 
-/// <summary>On the UI camera's object: a touch or mouse press that began sends OnPress(true) to the object under it; one that ended sends OnPress(false) then OnClick.</summary>
+/// <summary>On the UI camera's object: a touch that began sends OnPress(true) to the object under it; one that ended sends OnPress(false) then OnClick.</summary>
 public class UICamera : MonoBehaviour
 {
 	void Update()
@@ -81,8 +81,6 @@ public class UICamera : MonoBehaviour
 			if (t.phase == TouchPhase.Began) Press(cam, t.position, true);
 			else if (t.phase == TouchPhase.Ended) Press(cam, t.position, false);
 		}
-		if (Input.GetMouseButtonDown(0)) Press(cam, Input.mousePosition, true);
-		if (Input.GetMouseButtonUp(0)) Press(cam, Input.mousePosition, false);
 	}
 
 	static void Press(Camera cam, Vector3 position, bool down)

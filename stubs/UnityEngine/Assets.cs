@@ -6,18 +6,11 @@ using System.Text;
 
 namespace UnityEngine
 {
-	/// <summary>Load(path) finds root/path.* : .txt/.json/.bytes → TextAsset, .png/.jpg → Texture2D, .wav/.ogg/.mp3 → AudioClip; else null.</summary>
+	/// <summary>Load(path) finds Resources/path.* next to the built assemblies: .txt → TextAsset, .png → Texture2D, .wav → AudioClip; else null.</summary>
 	public static class Resources
 	{
-		static string rootPath;
+		static readonly string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-
-		/// <summary>Default: the Resources folder next to the built assemblies.</summary>
-		public static string root
-		{
-			get => rootPath ?? (rootPath = Path.Combine(AppContext.BaseDirectory, "Resources"));
-			set { rootPath = value; cache.Clear(); }
-		}
 
 		public static Object Load(string path)
 		{
@@ -37,9 +30,9 @@ namespace UnityEngine
 		{
 			switch (Path.GetExtension(f).ToLowerInvariant())
 			{
-				case ".txt": case ".json": case ".bytes": return new TextAsset(File.ReadAllBytes(f)) { name = name };
-				case ".png": case ".jpg": case ".jpeg": Texture2D t = Texture2D.FromBytes(File.ReadAllBytes(f)); t.name = name; return t;
-				case ".wav": case ".ogg": case ".mp3": return new AudioClip { name = name, length = AudioClip.WavLength(File.ReadAllBytes(f)) };
+				case ".txt": return new TextAsset(File.ReadAllBytes(f)) { name = name };
+				case ".png": return new Texture2D { name = name };
+				case ".wav": return new AudioClip { name = name, length = AudioClip.WavLength(File.ReadAllBytes(f)) };
 			}
 			return null;
 		}
@@ -47,33 +40,23 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public byte[] bytes { get; }
+		readonly byte[] bytes;
 		public TextAsset(byte[] bytes) { this.bytes = bytes; }
 		public string text => Encoding.UTF8.GetString(bytes);
 	}
 
 	public class Texture : Object
 	{
-		public int width { get; protected set; }
-		public int height { get; protected set; }
 		public FilterMode filterMode { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		internal Texture2D() { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 		public void SetPixel(int x, int y, Color color) { }
 		public void Apply() { }
-
-		/// <summary>Size from a PNG header; anything else is 256x256.</summary>
-		internal static Texture2D FromBytes(byte[] b)
-		{
-			if (b != null && b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G')
-				return new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]);
-			return new Texture2D(256, 256);
-		}
 	}
 
 	public class AudioClip : Object
@@ -109,7 +92,6 @@ namespace UnityEngine
 	public class Font : Object
 	{
 		public Material material { get; set; } = new Material();
-		public Font() { }
 		public Font(string name) { this.name = name; }
 	}
 }

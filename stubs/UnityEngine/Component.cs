@@ -22,11 +22,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 		public T[] GetComponents<T>() where T : Component => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			foreach (T t in GetComponentsInChildren<T>()) return t;
-			return null;
-		}
 		/// <summary>This object and its active descendants, as in Unity 4.</summary>
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
@@ -64,13 +59,8 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
 		public Coroutine StartCoroutine(string methodName) => Engine.StartRoutine(this, methodName);
-		public void StopAllCoroutines() => Engine.StopRoutines(this);
 
 		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time });
-		public void CancelInvoke() => Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
-		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
-		public bool IsInvoking() => Engine.invokes.Exists(i => ReferenceEquals(i.owner, this));
-		public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName);
 	}
 
 	public class YieldInstruction { }
@@ -91,9 +81,5 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1 : 0;
-	}
+	public sealed class AsyncOperation : YieldInstruction { }
 }

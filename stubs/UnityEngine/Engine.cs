@@ -28,7 +28,6 @@ namespace UnityEngine
 		internal static int defer, frame;
 		static bool inStep;
 		static int pendingLevel = -1;
-		static AsyncOperation pendingOp;
 
 		internal class Invocation { public MonoBehaviour owner; public string method; public float due; }
 
@@ -79,10 +78,8 @@ namespace UnityEngine
 				if (pendingLevel >= 0)
 				{
 					int level = pendingLevel;
-					AsyncOperation op = pendingOp;
 					pendingLevel = -1;
 					Load(level);
-					op.isDone = true;
 				}
 			}
 			finally { inStep = false; Input.EndFrame(); }
@@ -95,7 +92,7 @@ namespace UnityEngine
 			objects.Clear(); comps.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); errors.Clear();
 			GoTween.all.Clear();
 			lock (WWW.pending) WWW.pending.Clear();
-			Input.Clear();
+			Input.EndFrame();
 			GUI.Clear();
 			Application.openedURLs.Clear();
 			Time.time = Time.deltaTime = Time.levelStart = 0;
@@ -111,11 +108,10 @@ namespace UnityEngine
 
 		internal static AsyncOperation RequestLoad(int index)
 		{
-			AsyncOperation op = new AsyncOperation();
-			if (index < 0 || index >= scenes.Count) { Debug.LogError("Level " + index + " couldn't be loaded"); op.isDone = true; }
-			else if (inStep) { pendingLevel = index; pendingOp = op; }
-			else { Load(index); op.isDone = true; }
-			return op;
+			if (index < 0 || index >= scenes.Count) Debug.LogError("Level " + index + " couldn't be loaded");
+			else if (inStep) pendingLevel = index;
+			else Load(index);
+			return new AsyncOperation();
 		}
 		internal static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);
 
@@ -312,8 +308,6 @@ namespace UnityEngine
 			{
 				case WaitForSeconds _: return Time.time >= co.until - 1e-4f;
 				case WWW w: return w.isDone;
-				case Coroutine c: return c.done;
-				case AsyncOperation a: return a.isDone;
 				default: return true;
 			}
 		}

@@ -66,9 +66,6 @@ namespace UnityEngine
 	public class GUISkin : Object
 	{
 		readonly Dictionary<string, GUIStyle> styles = new Dictionary<string, GUIStyle>();
-		public GUIStyle box { get; set; } = new GUIStyle();
-		public GUIStyle label { get; set; } = new GUIStyle();
-		public GUIStyle button { get; set; } = new GUIStyle();
 		public GUIStyle textArea { get; set; } = new GUIStyle();
 
 		public GUIStyle GetStyle(string styleName)

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -35,7 +34,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool active { get => activeInHierarchy; set => SetActive(value); }
 		internal bool isAsset => transform.root.gameObject.assetRoot;
 		/// <summary>In the scene (not an asset), not destroyed, and active in the hierarchy.</summary>
 		internal bool live => !destroyed && !isAsset && activeInHierarchy;
@@ -74,7 +72,6 @@ namespace UnityEngine
 			foreach (Component c in comps) if (c is T t) list.Add(t);
 			return list.ToArray();
 		}
-		public T GetComponentInChildren<T>() where T : Component => transform.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() where T : Component => transform.GetComponentsInChildren<T>();
 
 		/// <summary>The Renderer; an object with a TextMesh but no Renderer gets one on demand.</summary>

@@ -10,8 +10,6 @@ namespace UnityEngine
 #pragma warning disable CS0660, CS0661 // == follows Unity; Equals stays reference equality for lists and maps
 	public class Object
 	{
-		static int lastID;
-		readonly int id = ++lastID;
 		string _name;
 		internal bool destroyed;
 
@@ -21,7 +19,6 @@ namespace UnityEngine
 			set { Component c = this as Component; if (c != null && (object)c.gameObject != null) c.gameObject.name = value; else _name = value; }
 		}
 
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		static bool Gone(Object o) => (object)o == null || o.destroyed;

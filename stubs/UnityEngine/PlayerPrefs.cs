@@ -40,7 +40,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) => Set(key, "float", value.ToString("R", Inv));
 		public static void SetString(string key, string value) => Set(key, "string", value ?? "");
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
 		public static void DeleteAll() { Prefs.Clear(); Save(); }
 
 		public static void Save()

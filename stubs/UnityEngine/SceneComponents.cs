@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		[SerializeField] Material shared;
 		bool own;
-		[field: SerializeField] public bool enabled { get; set; } = true;
 
 		/// <summary>This renderer's own Material (copied from the shared one on first use).</summary>
 		public Material material
@@ -42,8 +41,6 @@ namespace UnityEngine
 		[field: SerializeField] public FontStyle fontStyle { get; set; }
 		[field: SerializeField] public float characterSize { get; set; } = 1;
 		[field: SerializeField] public float lineSpacing { get; set; } = 1;
-		[field: SerializeField] public TextAnchor anchor { get; set; }
-		[field: SerializeField] public Color color { get; set; } = Color.white;
 
 		internal Bounds Bounds()
 		{
@@ -59,8 +56,6 @@ namespace UnityEngine
 	/// <summary>Every camera is orthographic: screen (sx, sy) ↔ world x = cam.x + (sx - pixel centre x) * orthographicSize / (pixelHeight / 2), same for y.</summary>
 	public class Camera : Behaviour
 	{
-		[SerializeField] float aspectField = -1;
-		[field: SerializeField] public bool orthographic { get; set; } = true;
 		[field: SerializeField] public float orthographicSize { get; set; } = 5;
 		[field: SerializeField] public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 		[field: SerializeField] public float depth { get; set; }
@@ -68,7 +63,7 @@ namespace UnityEngine
 
 		public float pixelWidth => rect.width * Screen.width;
 		public float pixelHeight => rect.height * Screen.height;
-		public float aspect { get => aspectField > 0 ? aspectField : pixelWidth / pixelHeight; set => aspectField = value; }
+		public float aspect => pixelWidth / pixelHeight;
 		public void Render() { }
 
 		/// <summary>The first live, enabled camera tagged "MainCamera".</summary>

@@ -1,21 +1,17 @@
 // Stand-in for UnityEngine's Time, Screen, Input, Application, Debug, Gizmos, Handheld and Physics (all fed by the host).
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 
 namespace UnityEngine
 {
 	public static class Time
 	{
-		static readonly Stopwatch clock = Stopwatch.StartNew();
 		internal static float levelStart;
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1;
 		public static float timeSinceLevelLoad => time - levelStart;
-		public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
-		public static int frameCount => Engine.frame;
 	}
 
 	/// <summary>Plain settable statics; defaults 320x480 portrait, 160 dpi.</summary>
@@ -43,30 +39,21 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Touches and mouse buttons set by the host last for one frame (the next Step).</summary>
+	/// <summary>Touches set by the host last for one frame (the next Step); the mouse is never pressed.</summary>
 	public static class Input
 	{
 		static Touch[] current = new Touch[0];
-		static bool down, up, held;
 		public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.Portrait;
 		public static Touch[] touches => (Touch[])current.Clone();
 		public static int touchCount => current.Length;
 		public static Touch GetTouch(int index) => current[index];
-		public static Vector3 mousePosition { get; private set; }
-		public static bool GetMouseButtonDown(int button) => button == 0 && down;
-		public static bool GetMouseButtonUp(int button) => button == 0 && up;
-		public static bool GetMouseButton(int button) => button == 0 && held;
+		public static Vector3 mousePosition => Vector3.zero;
+		public static bool GetMouseButtonDown(int button) => false;
+		public static bool GetMouseButtonUp(int button) => false;
+		public static bool GetMouseButton(int button) => false;
 
 		public static void SetTouches(params Touch[] touches) => current = touches ?? new Touch[0];
-		public static void SetMouse(Vector3 position, bool down, bool up)
-		{
-			mousePosition = position;
-			Input.down = down;
-			Input.up = up;
-			held = up ? false : down || held;
-		}
-		internal static void EndFrame() { current = new Touch[0]; down = up = false; }
-		internal static void Clear() { EndFrame(); held = false; mousePosition = Vector3.zero; }
+		internal static void EndFrame() => current = new Touch[0];
 	}
 
 	public static class Application
@@ -101,7 +88,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.Error.WriteLine(message);
-		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 	}
 
@@ -139,7 +125,7 @@ namespace UnityEngine
 				float z = p.z + center.z * s.z, d = Math.Abs(z - ray.origin.z);
 				if (Math.Abs(ray.origin.x - cx) > hw || Math.Abs(ray.origin.y - cy) > hh || d > distance || d >= best) continue;
 				best = d;
-				hitInfo = new RaycastHit { collider = col, distance = d, point = new Vector3(ray.origin.x, ray.origin.y, z) };
+				hitInfo = new RaycastHit { collider = col };
 			}
 			return (object)hitInfo.collider != null;
 		}

@@ -40,15 +40,9 @@ namespace UnityEngine
 			}
 		}
 		public Vector3 lossyScale => (object)parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
-		public Vector3 eulerAngles
-		{
-			get => (object)parentField == null ? localEulerAngles : parentField.eulerAngles + localEulerAngles;
-			set => localEulerAngles = (object)parentField == null ? value : value - parentField.eulerAngles;
-		}
 		public void Rotate(Vector3 eulerAngles) => localEulerAngles += eulerAngles;
 
 		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		/// <summary>A child by name, or a path "a/b" of names.</summary>
 		public Transform Find(string name)
 		{

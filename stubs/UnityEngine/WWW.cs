@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient http = new HttpClient();
 		internal static readonly List<WWW> pending = new List<WWW>();
@@ -19,8 +19,7 @@ namespace UnityEngine
 		string fault;
 		long received, total = -1;
 		Texture2D tex;
-
-		public string url { get; }
+		readonly string url;
 
 		public WWW(string url)
 		{
@@ -67,7 +66,6 @@ namespace UnityEngine
 		public string error => done ? fault : null;
 		public byte[] bytes => done ? data ?? new byte[0] : new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
-		public Texture2D texture => done ? tex ?? (tex = Texture2D.FromBytes(data)) : null;
-		public void Dispose() { }
+		public Texture2D texture => done ? tex ?? (tex = new Texture2D()) : null;
 	}
 }
