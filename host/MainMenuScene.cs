@@ -88,7 +88,7 @@ public static class MainMenuScene
 		more.Add<BBLogEventAction>().param = "moreBooks";
 		more.GetComponent<BBMoveOnPress>().movementVector = new Vector3(0, -3, 0);
 		Button("clickSound", bottom, 0, 24, "Click", 60, 28).Add<BBPlaySoundAction>().clip = Clip("buttonClick");
-		Button("quitButton", top, -w / 2 + 20, -20, "X", 24, 24, typeof(BBNotificationAction)).Add<BBPlatformSpecifcActivator>().platforms =
+		Button("muteButton", top, -w / 2 + 30, -20, "Mute", 44, 24, typeof(BBNotificationAction)).Add<BBPlatformSpecifcActivator>().platforms =
 			new[] { RuntimePlatform.OSXPlayer, RuntimePlatform.WindowsPlayer, RuntimePlatform.LinuxPlayer };
 		GameObject tablet = Obj("tabletOnly", ui);
 		tablet.Add<BBOrientationTabletActivator>().activateWhenTablet = true;

@@ -63,6 +63,7 @@ public class BBSoundFX : MonoBehaviour
         BBNotificationServer.instance.addObserver(gameObject, "BBPlayCombatHit");
         BBNotificationServer.instance.addObserver(gameObject, "BBPlayActivate");
         BBNotificationServer.instance.addObserver(gameObject, "BBPlayTheEnd");
+        BBNotificationServer.instance.addObserver(gameObject, "BBToggleMute");
     }
     void OnLevelWasLoaded(int level) 
     {
@@ -121,6 +122,14 @@ public class BBSoundFX : MonoBehaviour
                     musicSourceBackground.fadeIn();
             }
         }
+    }
+
+    public void BBToggleMute()
+    {
+        int on = (effectsOn || musicOn) ? 0 : 1;
+        PlayerPrefs.SetInt("BBSoundEffectsOn", on);
+        PlayerPrefs.SetInt("BBMusicOn", on);
+        BBSoundSettingsChanged();
     }
 
     public void playSoundWithKey(string soundKey)

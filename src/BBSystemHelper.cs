@@ -9,7 +9,7 @@ using System.IO;
 public static class BBSystemHelper {
 
 	/// <summary>
-	/// The major OS version that systemIsHigherThan compares with; the host may set it.
+	/// The major version of the OS this runs on, which systemIsHigherThan compares with.
 	/// </summary>
 	public static int osVersion = System.Environment.OSVersion.Version.Major;
 

@@ -53,7 +53,7 @@ public class BookTests
 
 		string[] tags = tokens.OfType<Hashtable>().Select(t => (string)t["type"]).Distinct().ToArray();
 		Assert.Contains("parabreak", tags);
-		Assert.Contains("align", tags);
+		Assert.Contains("font", tags);
 		Assert.DoesNotContain("text", tags);
 		Assert.DoesNotContain("config", tags);
 		Assert.DoesNotContain(tokens.OfType<string>(), w => w.Contains(' ') || w.Contains('\n'));

@@ -20,15 +20,15 @@ public class SoundTests
 		Assert.DoesNotContain(fx.sources, s => s.isPlaying);
 
 		TestGame.Commands("pref BBSoundEffectsOn 1");
-		foreach (string n in new[] { "BBPlayPageFlip", "BBPlayRoll", "BBPlayCombatHit", "BBPlayTheEnd", "BBPlayFight" })
+		foreach (string n in new[] { "BBPlayPageFlip", "BBPlayRoll", "BBPlayCombatHit", "BBPlayTheEnd", "BBPlayBoxCheck" })
 			BBNotificationServer.instance.postNotification(n);
 		Assert.Equal(new[] { "pageFlip", "roll", "combatHit", "theEnd" }, fx.sources.Select(s => s.isPlaying ? s.clip.name : null));
 
 		// The page flip and the hit have finished, the roll and the end sound still play.
 		TestGame.Run(0.45f);
 		BBNotificationServer.instance.postNotification("BBPlayBoxCheck");
-		BBNotificationServer.instance.postNotification("BBPlayTradeSound");
-		Assert.Equal(new[] { "buttonClick", "roll", "trade", "theEnd" }, fx.sources.Select(s => s.isPlaying ? s.clip.name : null));
+		BBNotificationServer.instance.postNotification("BBPlayPageFlip");
+		Assert.Equal(new[] { "buttonClick", "roll", "pageFlip", "theEnd" }, fx.sources.Select(s => s.isPlaying ? s.clip.name : null));
 
 		TestGame.Run(1);
 		TestGame.Commands("tap navStrip right");

@@ -4,12 +4,6 @@ using Object = UnityEngine.Object;
 
 public class StartupTests
 {
-	class Listener : MonoBehaviour
-	{
-		public int heard;
-		void BBToggleMute() => heard++;
-	}
-
 	/// <summary>Starts at scene 0; true when the intro movie player came up before the main menu.</summary>
 	static bool IntroShown()
 	{
@@ -80,20 +74,26 @@ public class StartupTests
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void ANotificationActionPostsOnceOnReleaseOrOnPress(bool onDown)
+	public void TheMuteButtonTogglesEffectsAndMusicOnceOnReleaseOrOnPress(bool onDown)
 	{
 		TestGame.Fresh();
 		TestGame.Boot();
-		GameObject quit = GameObject.Find("quitButton");
-		quit.GetComponent<BBNotificationAction>().notifyOnDown = onDown;
-		Listener l = new GameObject("listener").AddComponent<Listener>();
-		BBNotificationServer.instance.addObserver(l.gameObject, "BBToggleMute");
-		Touch(quit, TouchPhase.Began);
-		Assert.Equal(onDown ? 1 : 0, l.heard);
-		Touch(quit, TouchPhase.Ended);
-		Assert.Equal(onDown ? 1 : 0, l.heard);
-		TestGame.Run(0.2f);
-		Assert.Equal(1, l.heard);
+		TestGame.Commands("pref BBSoundEffectsOn 1", "pref BBMusicOn 1");
+		BBSoundFX fx = GameObject.Find("SoundFX").GetComponent<BBSoundFX>();
+		GameObject mute = GameObject.Find("muteButton");
+		mute.GetComponent<BBNotificationAction>().notifyOnDown = onDown;
+		Touch(mute, TouchPhase.Began);
+		Assert.Equal(!onDown, fx.effectsOn);
+		Touch(mute, TouchPhase.Ended);
+		Assert.Equal(!onDown, fx.effectsOn);
+		TestGame.Run(1);
+		Assert.False(fx.effectsOn || fx.musicOn || fx.musicSourceBackground.audio.isPlaying);
+		Assert.Equal(0, PlayerPrefs.GetInt("BBMusicOn"));
+		Touch(mute, TouchPhase.Began);
+		Touch(mute, TouchPhase.Ended);
+		TestGame.Run(1);
+		Assert.True(fx.effectsOn && fx.musicOn && fx.musicSourceBackground.audio.isPlaying);
+		Assert.Equal(1, PlayerPrefs.GetInt("BBSoundEffectsOn"));
 	}
 
 	[Theory]
