@@ -131,6 +131,14 @@ public class BBGUISectionEditor : MonoBehaviour
 		for(int i=1;i<returnTokens.Length;i++)
 		{
 			
+			//each newline becomes a parabreak tag, as BBSection reads a newline in a text
+			BBGUITagEditor breakEditor = getNextTagEditor();
+			Hashtable breakTagHash = new Hashtable();
+			breakTagHash["type"]="parabreak";
+			breakEditor.setTag(breakTagHash);
+			tagEditors.Remove(breakEditor);
+			tagEditors.Insert(++index,breakEditor);
+			
 			BBGUITagEditor newEditor = getNextTagEditor();
 			
 			Hashtable newTagHash = new Hashtable();

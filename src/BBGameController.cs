@@ -80,7 +80,8 @@ public class BBGameController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A negative id (-1 ends the book) leaves the section and the character as they are.
+	/// A negative id (-1 ends the book) leaves the section and the character as they are. The
+	/// cached section is parsed again, so its back links follow BBShowBackButtons as it is now.
 	/// </summary>
 	public void changeSection(int sectionID) {
 		if (sectionID < 0) {
@@ -88,6 +89,7 @@ public class BBGameController : MonoBehaviour {
 		}
 		loadMainBook();
 		section = book.sectionWithID(sectionID);
+		section.reparseContent(null);
 		character.currentSectionID = sectionID;
 	}
 

@@ -27,17 +27,31 @@ public class EditorTests
 	}
 
 	[Fact]
+	public void BackButtonsShowInEverySectionReachedWhileOnAndInNoneAfterHide()
+	{
+		TestGame.Fresh();
+		TestGame.Load("newGame");
+		TestGame.Commands("click Editor", "click Go To Section", "type 0 7", "click GO!", "click Close");
+		TestGame.Commands("click Editor", "click Show Back Buttons", "click Close");
+		TestGame.Commands(TestGame.ActiveLink("step onto the far bank"));
+		Assert.Contains("[Back to 7]", TestGame.Commands("show"));
+		string shown = TestGame.Commands("click Editor", "click Hide Back Buttons", "click Go To Section", "type 0 7", "click GO!", "click Close", "show");
+		Assert.Contains("(section 7)", shown);
+		Assert.DoesNotContain("Back to", shown);
+	}
+
+	[Fact]
 	public void TheSectionEditorSplitsOnANewlineAndSavesTheBookForTheGame()
 	{
 		string dir = TestGame.Fresh();
 		TestGame.Load("newGame");
 		TestGame.Load("editor");
-		string shown = TestGame.Commands("type 1 Edited first part.\\nEdited second part.", "show");
+		string shown = TestGame.Commands("type 1 Edited first part.\\nEdited second part.\\n", "show");
 		Assert.Contains("gui TextArea \"Edited first part.\"", shown);
 		Assert.Contains("gui TextArea \"Edited second part.\"", shown);
 
 		TestGame.Commands("click Save", "scene newGame");
-		Assert.Contains("Edited first part. Edited second part.", TestGame.Commands("show"));
+		Assert.Contains("Edited first part.\n  Edited second part.\n  Roll your skill\n", TestGame.Commands("show"));
 		Assert.Contains("Edited second part.", File.ReadAllText(Path.Combine(dir, "sample_external.txt")));
 	}
 }
