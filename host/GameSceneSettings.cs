@@ -38,8 +38,9 @@ public static partial class GameScene
 		Button("saveButton", topButtons, 116, 0, "Save", 44, 28, typeof(BBSaveGameAction));
 		GameObject menuButton = Button("menuButton", cheatButtons, 0, 0, "Menu");
 		Delegate(menuButton, menu, "showCombatSheet");
-		// The inventory lists are filled anew on every show.
+		// The inventory lists and the stat labels are filled anew on every show.
 		foreach (BBInventoryCategory c in menu.GetComponentsInChildren<BBInventoryCategory>()) Delegate(menuButton, c.gameObject, "updateDisplay");
+		foreach (BBInventoryItemQuantity q in menu.GetComponentsInChildren<BBInventoryItemQuantity>()) Delegate(menuButton, q.gameObject, "updateDisplay");
 		Delegate(menuButton, list, "updateDisplay");
 		Delegate(Button("closeMenuButton", menu, W / 2 - 30, H / 2 - 20, "Close"), menu, "hideCombatSheet");
 

@@ -949,7 +949,8 @@ public class BBFFCombatController : MonoBehaviour {
 
 		// Write the combat results back to the character
 		itemStamina.resetQuantity(playerStamina);
-		itemLuck.resetQuantity(playerLuck);
+		itemLuck.preBonusQuantity += playerLuck - itemLuck.quantity;
+		itemLuck.quantity = playerLuck;
 
 		// This will persist through all pages, so that if the player:
 		// A) return to this page

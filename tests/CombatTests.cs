@@ -116,6 +116,22 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void LuckWrittenBackWithACharmHeldKeepsItsBaseWithoutTheBonus()
+	{
+		BBCharacter ch = NewGame(7, 10, 7, "luckyCharm");
+		ch.refreshStats();
+		BBFFCombatController c = Fight("{\"ffenemy skill offset\": 0, \"ffcombat max round count\": 2}", "wolf");
+		Round(c, 6, 6, 1, 1);
+		c.luckDidFinishWithValues(new ArrayList { 1, 1 });
+		TestGame.Run(1.5f);
+		Round(c, 1, 1, 1, 1);
+		TestGame.Commands("tap popupButton0");
+		Assert.Equal(7, ch.inventoryItemQuantity("luck"));
+		ch.refreshStats();
+		Assert.Equal(7, ch.inventoryItemQuantity("luck"));
+	}
+
+	[Fact]
 	public void EscapeFromItsRoundCostsDamageAndTheEnemyKeepsItsStamina()
 	{
 		BBCharacter ch = NewGame(7, 10, 7);

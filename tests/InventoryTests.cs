@@ -37,6 +37,17 @@ public class InventoryTests
 	}
 
 	[Fact]
+	public void TheStatLabelsShowARollMadeByTappingItsLink()
+	{
+		TestGame.Fresh();
+		TestGame.Load("newGame");
+		string shown = TestGame.Commands("pref BBQuickdiceOn 1", "tap Autoplay_activeLink 0", "tap popupButton0", "tap navStrip", "tap menuButton", "show");
+		int skill = BBGameController.instance.character.inventoryItemQuantity("skill");
+		Assert.Contains("Skill x" + skill, shown);
+		Assert.Contains("skillValue: " + skill + "/0", shown);
+	}
+
+	[Fact]
 	public void PickupsMergeKeepTheirOrderAndHiddenAndRollItemsAreNotListed()
 	{
 		BBCharacter c = NewCharacter();

@@ -40,10 +40,15 @@ public class LinkTests
 		TestGame.Boot();
 		TestGame.Commands("pref BBSoundEffectsOn 1", "scene newGame");
 
-		// Character creation: the skill roll (one die plus six) sets the stat, made once it blocks its link, and OK clears the dice.
+		// Character creation: the skill roll (one die plus six) sets the stat, made once (a second tap while the dice roll
+		// throws nothing) it blocks its link, and OK clears the dice.
+		Host.settle = 0.5f;
+		TestGame.Commands("tap Autoplay_activeLink 0");
+		Host.settle = 2.5f;
 		string roll = TestGame.Commands("tap Autoplay_activeLink 0", "show");
 		int skill = Character.inventoryItemQuantity("skill");
 		Assert.InRange(skill, 7, 12);
+		Assert.Equal(1, Character.inventoryItemQuantity("rollSkill"));
 		Assert.Contains("It is now " + skill + ".", roll);
 		Assert.Contains("die0: " + (skill - 6), roll);
 		string rolled = TestGame.Commands("tap popupButton0", "show");
