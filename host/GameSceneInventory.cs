@@ -9,15 +9,22 @@ public static partial class GameScene
 		GameObject inv = Obj("inventory", menu, 0, 0, 0, typeof(UIPanel));
 		inv.Add<BBOrientationInventoryClipRange>();
 		GameObject button = Prefab("usableButton", UI);
-		Box(button, W * 0.6f, 30);
+		// Sized to the short side, so it fits a landscape table cell too.
+		float tall = Mathf.Min(W, H), wide = Mathf.Max(W, H);
+		Box(button, tall * 0.6f, 30);
 		button.Add<BBInventoryUsableButton>().label = Label("usableButton", button, 0, 0);
 		foreach (bool two in new[] { false, true })
 		{
-			GameObject column = Obj(two ? "inventoryTwoColumns" : "inventoryOneColumn", inv);
-			float y = H / 2 - 120;
+			// The categories as a table below the stat labels: one a row in portrait, two in landscape, so all are on a short screen.
+			GameObject column = Obj(two ? "inventoryTwoColumns" : "inventoryOneColumn", inv, 0, H / 2 - 85);
+			BBOrientationTable table = column.Add<BBOrientationTable>();
+			table.portraitBounds = new Bounds(Vector3.zero, new Vector3(tall, 0, 0));
+			table.landscapeBounds = new Bounds(Vector3.zero, new Vector3(wide, 0, 0));
+			table.portraitCellSize = new Vector2(tall - 40, 70);
+			table.landscapeCellSize = new Vector2((wide - 40) / 2, 70);
 			foreach (string type in new[] { "stat", "damage", "item", "usable" })
 			{
-				GameObject g = Obj("inventory_" + type, column, two && type != "stat" ? W / 4 : 0, y);
+				GameObject g = Obj("inventory_" + type, column);
 				BBInventoryCategory cat = type == "usable" ? g.Add<BBInventoryUsable>() : g.Add<BBInventoryCategory>();
 				cat.categories = new[] { type };
 				cat.showsWhenEmpty = true;
@@ -29,7 +36,6 @@ public static partial class GameScene
 					u.startLocalPosition = new Vector3(0, -30, -1);
 					u.height = 34;
 				}
-				y -= 70;
 			}
 		}
 		Stat<BBInventoryItemQuantity>("staminaValue", "stamina", null, 0);

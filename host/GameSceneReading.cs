@@ -73,7 +73,10 @@ public static partial class GameScene
 		m.imageManager.maskedImagePrefab = InlineImage("maskedInlineImage");
 		ml.Add<BBOrientationLayout>().layout = m;
 
-		GameObject marker = Obj("pageMarker", ui, 0, -H / 2 + 30);
+		// The page dots ride on an edger, so they keep to the bottom edge as the screen turns.
+		GameObject bottom = Obj("bottomEdge", ui, 0, -H / 2);
+		bottom.Add<BBOrientationEdger>().edge = BBFrameEdge.SOUTH_CENTER;
+		GameObject marker = Obj("pageMarker", bottom, 0, 30);
 		GameObject dot = Prefab("pageDot", UI).Scale(8, 8);
 		dot.Add<UISprite>().spriteName = "pageDot";
 		dot.Add<BBPageMarker>();

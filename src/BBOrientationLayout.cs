@@ -9,6 +9,7 @@ public class BBOrientationLayout : BBOrientationAnimation {
 	
 	private bool needsToChange;
 	private float lastScreenWidth;
+	private bool wasLandscape;
 
 	
 	public override void orientationWillChange () {
@@ -22,6 +23,10 @@ public class BBOrientationLayout : BBOrientationAnimation {
 		// test.
 		if(needsToChange && lerpValue > 0.5f){
 			layout.updateFont();
+			// pageIndex counts pages in portrait and two-page spreads in landscape.
+			if(wasLandscape != BBOrientationController.instance.isLandscape){
+				layout.pageFlipper.pageIndex = wasLandscape ? layout.pageFlipper.pageIndex*2 : layout.pageFlipper.pageIndex/2;
+			}
 			layout.setSectionNeedsReflow(delegate() {
 				layout.pageFlipper.resetCameraToIndex();
 			});		
@@ -32,5 +37,6 @@ public class BBOrientationLayout : BBOrientationAnimation {
 	public override void orientationDidChange () {
 		needsToChange = false;
 		lastScreenWidth = BBOrientationController.screenWidth;
+		wasLandscape = BBOrientationController.instance.isLandscape;
 	}
 }

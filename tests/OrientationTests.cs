@@ -17,11 +17,13 @@ public class OrientationTests
 		Assert.Matches(@"page 2 of \d+ \(section 2\)", TestGame.Commands("tap navStrip right", "show"));
 		string wide = TestGame.Commands("rotate 480 320", "show");
 		Assert.Equal(2, Pages(wide));
-		Assert.Matches(@"page 3 of (\d+) \(section 2\)[\s\S]*page 4 of \1 \(section 2\)", wide);
+		// Page 2 is in the first spread; the page dots keep to the bottom edge.
+		Assert.Matches(@"page 1 of (\d+) \(section 2\)[\s\S]*page 2 of \1 \(section 2\)[\s\S]*pageDot", wide);
 		Assert.Equal(new Vector3(0, 160, -1), GameObject.Find("header").transform.localPosition);
 		Assert.Equal(new Vector3(240, 160, -1), GameObject.Find("headerCorner").transform.localPosition);
-		Assert.Matches(@"page 5 of \d+ \(section 2\)", TestGame.Commands("tap navStrip right", "show"));
+		Assert.Matches(@"page 3 of \d+ \(section 2\)", TestGame.Commands("tap navStrip right", "show"));
 
+		// Back to one page: the spread's first.
 		string tall = TestGame.Commands("rotate 320 480", "show");
 		Assert.Equal(1, Pages(tall));
 		Assert.Matches(@"page 3 of \d+ \(section 2\)", tall);
