@@ -4,10 +4,15 @@ using static Build;
 
 public static partial class GameScene
 {
+	static GameObject inventoryTop;
+
 	static void Inventory()
 	{
 		GameObject inv = Obj("inventory", menu, 0, 0, 0, typeof(UIPanel));
 		inv.Add<BBOrientationInventoryClipRange>();
+		// The stat labels and the categories hang from the top edge, so they stay on screen as it turns.
+		inventoryTop = Obj("inventoryTop", inv, 0, H / 2);
+		inventoryTop.Add<BBOrientationEdger>().edge = BBFrameEdge.NORTH_CENTER;
 		GameObject button = Prefab("usableButton", UI);
 		// Sized to the short side, so it fits a landscape table cell too.
 		float tall = Mathf.Min(W, H), wide = Mathf.Max(W, H);
@@ -16,7 +21,7 @@ public static partial class GameScene
 		foreach (bool two in new[] { false, true })
 		{
 			// The categories as a table below the stat labels: one a row in portrait, two in landscape, so all are on a short screen.
-			GameObject column = Obj(two ? "inventoryTwoColumns" : "inventoryOneColumn", inv, 0, H / 2 - 85);
+			GameObject column = Obj(two ? "inventoryTwoColumns" : "inventoryOneColumn", inventoryTop, 0, -85);
 			BBOrientationTable table = column.Add<BBOrientationTable>();
 			table.portraitBounds = new Bounds(Vector3.zero, new Vector3(tall, 0, 0));
 			table.landscapeBounds = new Bounds(Vector3.zero, new Vector3(wide, 0, 0));
@@ -50,7 +55,7 @@ public static partial class GameScene
 
 	static void Stat<T>(string name, string id, string max, int row) where T : BBInventoryItemQuantity
 	{
-		UILabel l = Label(name, menu, -W / 4 + W / 2 * (row % 2), H / 2 - 20 - 20 * (row / 2));
+		UILabel l = Label(name, inventoryTop, -W / 4 + W / 2 * (row % 2), -20 - 20 * (row / 2));
 		T s = l.gameObject.Add<T>();
 		if (id != null) s.itemID = id;
 		if (s is BBInventoryStatWithMax m) m.maxGameID = max;

@@ -42,7 +42,9 @@ public static partial class GameScene
 		foreach (BBInventoryCategory c in menu.GetComponentsInChildren<BBInventoryCategory>()) Delegate(menuButton, c.gameObject, "updateDisplay");
 		foreach (BBInventoryItemQuantity q in menu.GetComponentsInChildren<BBInventoryItemQuantity>()) Delegate(menuButton, q.gameObject, "updateDisplay");
 		Delegate(menuButton, list, "updateDisplay");
-		Delegate(Button("closeMenuButton", menu, W / 2 - 30, H / 2 - 20, "Close"), menu, "hideCombatSheet");
+		GameObject corner = Obj("menuCorner", menu, W / 2, H / 2);
+		corner.Add<BBOrientationEdger>().edge = BBFrameEdge.NORTH_EAST;
+		Delegate(Button("closeMenuButton", corner, -30, -20, "Close"), menu, "hideCombatSheet");
 
 		BBButtonPlacement placement = bottomButtons.Add<BBButtonPlacement>();
 		placement.freeChoiceButton = Button("freeChoiceButton", bottomButtons, -100, 0, "Choose");

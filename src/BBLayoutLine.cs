@@ -73,6 +73,12 @@ public class BBLayoutLine {
 				word.SendMessage("compress",wordCompressFactor,SendMessageOptions.DontRequireReceiver);
 			}
 		}
+		// A line that took its last word in on the slack is full: it closes up as a justified line
+		// does, or it would run past the width.
+		if (textAlignment != BBTextAlignment.JUSTIFY && wordCompressFactor < 1) {
+			layoutJustify();
+			return;
+		}
 		if (textAlignment == BBTextAlignment.LEFT) {
 			return;
 		}

@@ -26,7 +26,7 @@ public class AchievementTests
 		TestGame.Commands("scene newGame");
 		string shown = null;
 		for (int i = 0; i < 3; i++) shown = TestGame.Commands("tap Autoplay_activeLink 0", "show", "tap popupButton0");
-		Assert.Contains("achievementText: Achievement gained: Ready: roll all your scores", shown);
+		Assert.Contains("achievementText: Achievement: Ready: roll all your scores", shown);
 
 		StringWriter o = new StringWriter();
 		Host.Run(new StringReader("show\npref BBGameCenterAchievementsGained HOH_201\ntap restoreAchievements\nscene mainMenu\ntap galleryButton 0\nshow\n"), o, dir);
@@ -48,7 +48,7 @@ public class AchievementTests
 		BBCharacter hero = new BBCharacter();
 		for (int i = 0; i < trades; i++) hero.pickupItemWithID("tradeWasMade", 1);
 		Assert.Equal(gained, Achievements.hasGainedAchievement("achHaggler"));
-		Assert.Equal(gained ? "Achievement gained: Haggler: make five trades" : null, Popped());
+		Assert.Equal(gained ? "Achievement: Haggler: make five trades" : null, Popped());
 	}
 
 	[Theory]
@@ -65,8 +65,8 @@ public class AchievementTests
 		string first = Popped();
 		TestGame.Run(5.2f);
 		string[] popped = new[] { first, Popped() }.Where(t => t != null).OrderBy(t => t.Length).ToArray();
-		Assert.Equal(classic ? new[] { "Achievement gained: Hero: defeat the marsh wyrm", "Achievement gained: Classic Hero: win on the classic level" }
-			: new[] { "Achievement gained: Hero: defeat the marsh wyrm" }, popped);
+		Assert.Equal(classic ? new[] { "Achievement: Hero: defeat the marsh wyrm", "Achievement: Classic Hero: win on the classic level" }
+			: new[] { "Achievement: Hero: defeat the marsh wyrm" }, popped);
 		Assert.Equal(classic, Achievements.hasGainedAchievement("achClassicWin"));
 		TestGame.Run(5);
 		hero.pickupItemWithID("fightWyrmWIN", 1);

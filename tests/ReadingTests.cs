@@ -112,6 +112,8 @@ public class ReadingTests
 			if (align == "center") Assert.Equal(left, right, 0.5f);
 			else Assert.Equal(0, left, 0.5f);
 		}
+		// A line that took a word in on the slack closes up within the width, whatever its alignment.
+		Assert.All(lines, l => Assert.InRange(Margins(page, l).right, -0.5f, page.pageWidth));
 		// Justified lines fill the width but the last, which ends the paragraph.
 		if (align == "justify")
 		{
