@@ -11,9 +11,16 @@ public class BBDiceThrower : MonoBehaviour
 	public string delegateMessage;
 	public BBDieViewer[] dice;
 	public float settleTime = 1f;
+	bool throwing;
 
+	/// <summary>
+	/// A throw asked for while one runs is ignored, so a second tap on a roll link rolls nothing.
+	/// </summary>
 	public void throwDice(int count)
 	{
+		if(throwing)
+			return;
+		throwing = true;
 		reset();
 		BBNotificationServer.instance.postNotification("BBPlayRoll");
 		StartCoroutine(rollDice(count));
@@ -39,6 +46,7 @@ public class BBDiceThrower : MonoBehaviour
 			}
 			yield return null;
 		} while(Time.time < endTime);
+		throwing = false;
 		rollDelegate.SendMessage(delegateMessage, values);
 	}
 

@@ -201,7 +201,6 @@ public class BBLayoutLine {
 	public void addIndent(int indentWidth) {
 		drawPoint.x = drawPoint.x + indentWidth;
 		insertionPoint.x = insertionPoint.x + indentWidth;
-		maxX -= indentWidth;
 		width -= indentWidth;
 	}
 	

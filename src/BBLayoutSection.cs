@@ -356,7 +356,8 @@ public class BBLayoutSection {
         if ( recordType == "parabreak" ) {
             thisPage.addLinebreak();
             thisPage.addClearLine();
-            thisPage.addNewLine();
+            // No room for the new line: the page ends here and the break, with its indent, opens the next.
+            if ( !thisPage.addNewLine() ) return false;
             thisPage.addIndent();
 
             lastTagWasIndent = true;

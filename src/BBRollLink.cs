@@ -41,11 +41,9 @@ public class BBRollLink : BBPopupLink {
 
 	/// <summary>
 	/// Rolls at once with quick dice on (PlayerPrefs BBQuickdiceOn); else the scene's dice thrower
-	/// sends the values to popupDelegate, which hands them back here. Blocked from the tap, so a second
-	/// tap while the dice roll is ignored.
+	/// sends the values to popupDelegate, which hands them back here.
 	/// </summary>
 	public override void doPopup() {
-		type = BBLinkType.BLOCK;
 		if (PlayerPrefs.GetInt("BBQuickdiceOn", 0) == 1) {
 			rollDidFinishWithValues(randomDiceValues(diceCount));
 			return;

@@ -8,6 +8,11 @@ public class LinkTests
 	static BBMasterLayout Layout => Object.FindObjectOfType(typeof(BBMasterLayout)) as BBMasterLayout;
 	static BBCharacter Character => BBGameController.instance.character;
 
+	static void ClearSounds()
+	{
+		foreach (AudioSource a in GameObject.Find("SoundFX").GetComponentsInChildren<AudioSource>()) a.clip = null;
+	}
+
 	static bool Played(string clip) => GameObject.Find("SoundFX").GetComponentsInChildren<AudioSource>().Any(a => a.clip != null && a.clip.name == clip);
 
 	/// <summary>Turns to a section as a followed passage link does, then shows the screen.</summary>
@@ -82,14 +87,17 @@ public class LinkTests
 		Assert.Equal(BBConfigManager.instance.stringForKey("BBLINK_BUTTON_IMAGE_BLOCK_OFF").Split('.')[0], blocked.GetComponent<UIImageButton>().normalSprite);
 		Assert.DoesNotContain("popup:", TestGame.Commands("tap Autoplay_blockedLink 0", "show"));
 		Assert.Equal(3, BBGameController.instance.section.sectionID);
+		// A roll link plays the roll sound, not the plain link's.
+		ClearSounds();
 		string popup = TestGame.Commands("tap Autoplay_activeLink 0", "show");
+		Assert.True(Played("roll") && !Played("link"));
 		int total = int.Parse(System.Text.RegularExpressions.Regex.Match(popup, @"You rolled (\d+)\.").Groups[1].Value);
 		Assert.Equal(1, Character.inventoryItemQuantity("fordRoll" + total));
 		string open = TestGame.Commands("tap popupButton0", "show");
 		Assert.Contains("[Roll two dice to judge the crossing] (blocked", open);
 		Assert.Contains("[a line of stepping stones] (" + (total == 7 ? "active" : "blocked"), open);
 		Assert.Contains("3", BBGameController.instance.saveGameController.saveGameNames().Cast<string>());
-		foreach (AudioSource a in GameObject.Find("SoundFX").GetComponentsInChildren<AudioSource>()) a.clip = null;
+		ClearSounds();
 		TestGame.Commands("tap Autoplay_activeLink 0");
 		Assert.True(Played("link"));
 		Assert.Equal(5, BBGameController.instance.section.sectionID);

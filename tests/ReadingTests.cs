@@ -122,6 +122,15 @@ public class ReadingTests
 		}
 	}
 
+	[Fact]
+	public void AParagraphBreakThatFallsAtThePageBottomOpensTheNextPageIndented()
+	{
+		BBLayoutSection s = Lay(Game(), Text(string.Concat(Enumerable.Repeat("\\nStart a b c.", 40))));
+		Assert.True(s.pageCount() > 1);
+		for (int p = 0; p < s.pageCount(); p++)
+			Assert.All(Lines(s.pageAtIndex(p)), l => Assert.Equal(30, Margins(s.pageAtIndex(p), l).left, 0.5f));
+	}
+
 	[Theory]
 	[InlineData(true, 60, 3)]
 	[InlineData(true, 2, 1)]
