@@ -10,9 +10,12 @@ public static partial class GameScene
 		BBCombatSheetSlider slider = sheet.Add<BBCombatSheetSlider>();
 		slider.slideOffset = 40;
 		BBFFCombatController c = sheet.Add<BBFFCombatController>();
-		float l = -W / 4, r = W / 4, y = H / 2 - 40;
-		UILabel L(string name, float x, float dy) => Label(name, sheet, x, y - dy);
-		Label("playerTitle", sheet, l, y + 20, "You");
+		// The sheet's contents hang from the top edge, so they stay on screen as it turns.
+		GameObject top = Obj("combatTop", sheet, 0, H / 2);
+		top.Add<BBOrientationEdger>().edge = BBFrameEdge.NORTH_CENTER;
+		float l = -W / 4, r = W / 4, y = -40;
+		UILabel L(string name, float x, float dy) => Label(name, top, x, y - dy);
+		Label("playerTitle", top, l, y + 20, "You");
 		c.characterStaminaLabel = L("characterStamina", l, 0);
 		c.characterSkillLabel = L("characterSkill", l, 20);
 		c.characterLuckLabel = L("characterLuck", l, 40);
@@ -38,12 +41,12 @@ public static partial class GameScene
 		c.nextEnemyName = L("nextEnemyName", r, 180);
 		c.enemyNameLabel.gameObject.Add<BBLabelContent>();
 		c.nextEnemyName.gameObject.Add<BBLabelContent>();
-		c.playerDice1 = Die("playerDie1", sheet, l - 15, y - 150);
-		c.playerDice2 = Die("playerDie2", sheet, l + 15, y - 150);
-		c.enemyDice1 = Die("enemyDie1", sheet, r - 15, y - 150);
-		c.enemyDice2 = Die("enemyDie2", sheet, r + 15, y - 150);
-		c.playerSlash = Sprite("playerSlash", sheet, l, y - 40, "slash", atlas).gameObject;
-		c.enemySlash = Sprite("enemySlash", sheet, r, y - 40, "slash", atlas).gameObject;
+		c.playerDice1 = Die("playerDie1", top, l - 15, y - 150);
+		c.playerDice2 = Die("playerDie2", top, l + 15, y - 150);
+		c.enemyDice1 = Die("enemyDie1", top, r - 15, y - 150);
+		c.enemyDice2 = Die("enemyDie2", top, r + 15, y - 150);
+		c.playerSlash = Sprite("playerSlash", top, l, y - 40, "slash", atlas).gameObject;
+		c.enemySlash = Sprite("enemySlash", top, r, y - 40, "slash", atlas).gameObject;
 		c.playerSlash.Add<BBWidgetFader>();
 		c.enemySlash.Add<BBWidgetFader>();
 	}

@@ -90,11 +90,15 @@ public static partial class Host
 				return Then(Tap(a[1], index, region, output));
 			case "swipe": return a.Length == 2 ? Then(Swipe(a[1])) : "swipe left|right|up|down";
 			case "click":
-				if (a.Length > 2 && int.TryParse(a[a.Length - 1], out int nth)) GUI.Click(rest.Substring(0, rest.LastIndexOf(' ')).TrimEnd(), nth);
-				else GUI.Click(rest);
+				string label = rest;
+				if (a.Length > 2 && int.TryParse(a[a.Length - 1], out int nth)) label = rest.Substring(0, rest.LastIndexOf(' ')).TrimEnd();
+				else nth = 0;
+				if (GUI.lastPass.Count(c => c.kind == "Button" && c.text == label) <= nth) return "no GUI button " + rest;
+				GUI.Click(label, nth);
 				return Then(null);
 			case "type":
 				if (a.Length < 2 || !int.TryParse(a[1], out int area)) return "type <n> <text>";
+				if (GUI.lastPass.Count(c => c.kind == "TextArea") <= area) return "no GUI text area " + area;
 				GUI.Type(area, rest.Substring(a[1].Length).TrimStart().Replace("\\n", "\n"));
 				return Then(null);
 			case "wait":

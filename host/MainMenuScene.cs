@@ -96,7 +96,7 @@ public static class MainMenuScene
 		BBOrientationTabletMover note = Label("tabletNote", tablet, 0, -h / 2 + 44, "Tablet edition").gameObject.Add<BBOrientationTabletMover>();
 		note.portraitPosition = new Vector3(0, -Mathf.Max(w, h) / 2 + 44, 0);
 		note.landscapePosition = new Vector3(0, -Mathf.Min(w, h) / 2 + 44, 0);
-		TextMesh fps = Text("fps", ui, w / 2 - 30, -h / 2 + 6, "", font, 4);
+		TextMesh fps = Text("fps", bottom, w / 2 - 30, 6, "", font, 4);
 		fps.gameObject.Add<BBFps>().textMesh = fps;
 		Obj("divider", ui, 0, -70, 0, typeof(BBUISpacer), typeof(BBOrientationRotator)).Add<BBRotationFrame>().zValue = 5;
 		Quad("splash", ui, 0, 0, -80, w, h, Color.black).gameObject.Add<BBFade>().fadeOnStart = true;

@@ -294,6 +294,10 @@ public class BBFFCombatController : MonoBehaviour {
 
 		roundCount ++;
 
+		// The round's outcome is told with the skills it was fought with, before the update.
+		int playerAttack = playerSkill + playerRollTotal;
+		int enemyAttack = enemySkill + enemyRollTotal;
+
 		checkForRoundBasedConfigUpdate();
 
 		// Win is tested first. When more opponents remain, it moves on to the next enemy instead
@@ -302,8 +306,6 @@ public class BBFFCombatController : MonoBehaviour {
 		if (checkLose()) return;
 		if (checkDraw()) return;
 		
-		int playerAttack = playerSkill + playerRollTotal;
-		int enemyAttack = enemySkill + enemyRollTotal;
 
 		if (playerAttack > enemyAttack)
 		{

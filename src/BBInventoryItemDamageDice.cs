@@ -7,15 +7,17 @@ public class BBInventoryItemDamageDice : BBInventoryItemQuantity
 		BBInventoryItem bestItem = BBGameController.instance.character.bestDamage();
 		
 		// When the config override is on, the weapon from config replaces the best damage item
-		// even if the player does not hold it; if it is missing, the label keeps its old text.
+		// even if the player does not hold it; with no weapon the label is emptied.
 		if (BBConfigManager.instance.boolForKey("zombatDoOverrideWeapon"))
 		{
 			string gameID = BBConfigManager.instance.stringForKey("zombatWeaponGameID");
 			bestItem = BBGameController.instance.character.inventoryItem(gameID);
 		}
 				
-		if (bestItem == null)
+		if (bestItem == null) {
+			setLabelContent(string.Empty);
 			return;
+		}
 		
 		if (bestItem.baseValue > 0)
 		{

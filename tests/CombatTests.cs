@@ -156,8 +156,10 @@ public class CombatTests
 	{
 		NewGame(10, 10, 7, "sword");
 		BBFFCombatController c = Fight("{\"ffenemy skill offset\": 0, \"ffcombat config update round 1\": \"{\\\"ffenemy skill offset\\\": 3}\"}", "wolf");
-		string s = Round(c, 1, 1, 1, 1);
-		Assert.Contains("enemySkillRollNumbers: 7 + 2 =", s);
+		// A tie with the round's own skills is told as one, though the update makes the enemy stronger.
+		string s = Round(c, 1, 1, 3, 3);
+		Assert.Contains("enemySkillRollNumbers: 7 + 6 =", s);
+		Assert.Contains("popup: Your blows meet; neither of you is hurt.", s);
 		s = Round(c, 1, 1, 1, 1);
 		Assert.Contains("playerSkillRollNumbers: 11 + 2 =", s);
 		Assert.Contains("enemySkillRollNumbers: 10 + 2 =", s);
