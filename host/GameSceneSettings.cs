@@ -6,8 +6,11 @@ public static partial class GameScene
 {
 	static void Settings()
 	{
-		// Bookmarks: one entry per save; a tap asks, through the popup, whether to go back to it.
-		GameObject list = Obj("bookmarks", menu, 0, -H / 2 + 120);
+		// Bookmarks: one entry per save; a tap asks, through the popup, whether to go back to it. The list hangs from the
+		// bottom edge, below the usable items' buttons, so it stays on screen as the screen turns.
+		GameObject bottom = Obj("menuBottom", menu, 0, -H / 2);
+		bottom.Add<BBOrientationEdger>().edge = BBFrameEdge.SOUTH_CENTER;
+		GameObject list = Obj("bookmarks", bottom, 0, 90);
 		BBBookmarkListDisplay bl = list.Add<BBBookmarkListDisplay>();
 		bl.note = Label("bookmarkNote", list, 0, 20, "No bookmarks yet").gameObject;
 		bl.spacing = 30;

@@ -363,7 +363,10 @@ public class BBLayoutPage : MonoBehaviour {
 
         lineInsertion.y -= theImage.finalHeight;
         lineInsertion.y -= BBConfigManager.instance.floatForKey( "imageSpaceBelow" );
-        // The following text restarts below the image and its bottom spacing.
+        // The line above the image ends there and is laid out now, before it is taken for the text
+        // that restarts below the image and its bottom spacing.
+        currentLine.linebreak = true;
+        currentLine.layout();
         currentLine.clearToPoint( lineInsertion );
 
         return true;

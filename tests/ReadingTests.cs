@@ -122,6 +122,28 @@ public class ReadingTests
 		}
 	}
 
+	[Theory]
+	[InlineData(320, 480, 0)]
+	[InlineData(480, 320, 3)]
+	public void EveryLineOfTheSampleBookStaysWithinItsPage(int w, int h, int smaller)
+	{
+		BBMasterLayout ml = Game(w, h);
+		TestGame.Commands("tap navStrip");
+		for (int i = 0; i < smaller; i++) TestGame.Commands("tap fontSmaller");
+		for (int section = 1; section <= 15; section++)
+		{
+			ml.jumpToSection(section);
+			TestGame.Run(1);
+			for (int p = 0; p < ml.layoutSection.pageCount(); p++)
+			{
+				BBLayoutPage page = ml.layoutSection.pageAtIndex(p);
+				// Words in page coordinates (a link's last word sits in its button).
+				foreach (BBLayoutWord word in page.GetComponentsInChildren<BBLayoutWord>().Where(x => x.gameObject.activeSelf && x.textMesh.text.Length > 0))
+					Assert.InRange(word.transform.position.x - page.transform.position.x, -page.pageWidth / 2 - 0.5f, page.pageWidth / 2 + 0.5f - word.wordWidth());
+			}
+		}
+	}
+
 	[Fact]
 	public void AParagraphBreakThatFallsAtThePageBottomOpensTheNextPageIndented()
 	{
