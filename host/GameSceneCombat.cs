@@ -32,13 +32,13 @@ public static partial class GameScene
 		c.enemyAttackPowerLabel = L("enemyAttackPowerLabel", r, 110);
 		c.enemyAttackPowerLabel.text = "attack";
 		c.enemyAttackPower = L("enemyAttackPower", r, 130);
-		c.luckyTitle = L("luckyTitle", 0, 160);
+		c.luckyTitle = L("luckyTitle", 0, 175);
 		c.luckyTitle.text = "Luck";
-		c.luckyOrUnlucky = L("luckyOrUnlucky", 0, 180);
-		c.luckyNote = L("luckyNote", 0, 200);
-		c.nextEnemyTitle = L("nextEnemyTitle", r, 160);
+		c.luckyOrUnlucky = L("luckyOrUnlucky", 0, 195);
+		c.luckyNote = L("luckyNote", 0, 215);
+		c.nextEnemyTitle = L("nextEnemyTitle", r, 175);
 		c.nextEnemyTitle.text = "Next";
-		c.nextEnemyName = L("nextEnemyName", r, 180);
+		c.nextEnemyName = L("nextEnemyName", r, 195);
 		c.enemyNameLabel.gameObject.Add<BBLabelContent>();
 		c.nextEnemyName.gameObject.Add<BBLabelContent>();
 		c.playerDice1 = Die("playerDie1", top, l - 15, y - 150);
