@@ -100,7 +100,7 @@ public static class MainMenuScene
 		fps.gameObject.Add<BBFps>().textMesh = fps;
 		Obj("divider", ui, 0, -70, 0, typeof(BBUISpacer), typeof(BBOrientationRotator)).Add<BBRotationFrame>().zValue = 5;
 		Quad("splash", ui, 0, 0, -80, w, h, Color.black).gameObject.Add<BBFade>().fadeOnStart = true;
-		Quad("spinningDie", ui, w / 2 - 20, -h / 2 + 60, 0, 16, 16, Color.white).gameObject.Add<BBDynamicTexture>();
+		Quad("spinningDie", bottom, w / 2 - 20, 60, 0, 16, 16, Color.white).gameObject.Add<BBDynamicTexture>();
 		// Applies the screen size again and reloads the scene.
 		Delegate(Button("resolutionButton", top, w / 2 - 20, -20, "Res", 24, 24), Obj("gameScreen", ui, 0, 0, 0, typeof(BBGameScreen)), "SetResolution");
 		Camera uiCam = Common.uiCam;

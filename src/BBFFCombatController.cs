@@ -284,8 +284,9 @@ public class BBFFCombatController : MonoBehaviour {
 
 
 	/// <summary>
-	/// Steps run in a fixed order: count the round, apply any config for that round, then test win
-	/// before lose before draw. A round where both conditions hold therefore resolves as a win.
+	/// Steps run in a fixed order: count the round, then test win before lose before draw (the
+	/// config for that round applies as the next round's dice come in). A round where both
+	/// conditions hold therefore resolves as a win.
 	/// </summary>
 	public void showContinuePopup()
 	{
@@ -294,18 +295,14 @@ public class BBFFCombatController : MonoBehaviour {
 
 		roundCount ++;
 
-		// The round's outcome is told with the skills it was fought with, before the update.
-		int playerAttack = playerSkill + playerRollTotal;
-		int enemyAttack = enemySkill + enemyRollTotal;
-
-		checkForRoundBasedConfigUpdate();
-
 		// Win is tested first. When more opponents remain, it moves on to the next enemy instead
 		// of ending the fight.
 		if (checkWin()) return;
 		if (checkLose()) return;
 		if (checkDraw()) return;
 		
+		int playerAttack = playerSkill + playerRollTotal;
+		int enemyAttack = enemySkill + enemyRollTotal;
 
 		if (playerAttack > enemyAttack)
 		{
@@ -767,6 +764,10 @@ public class BBFFCombatController : MonoBehaviour {
 	/// </summary>
 	public virtual void rollDidFinishWithValues(ArrayList rolledResults)
 	{
+		// The last round's config update applies from this round on, so that round's popup and
+		// luck test are judged with the skills it was fought with.
+		checkForRoundBasedConfigUpdate();
+
 		playerRollTotal = (int)rolledResults[0] + (int)rolledResults[1];
 
 		setDieToValue( playerDice1, (int)rolledResults[0] );

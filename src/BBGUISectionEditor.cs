@@ -174,6 +174,9 @@ public class BBGUISectionEditor : MonoBehaviour
 		}
 		theBook.masterTable["section_" + sectionID] = new ArrayList(contentChunks);
 		theBook.cacheSectionWithID(sectionID);
+		// A game that goes on with this section reads the edited one.
+		if(BBGameController.instance.section != null && BBGameController.instance.section.sectionID == sectionID)
+			BBGameController.instance.section = theBook.sectionWithID(sectionID);
 		theBook.saveBookToPersistentStorage();
 	}
 	

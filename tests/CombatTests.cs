@@ -156,10 +156,12 @@ public class CombatTests
 	{
 		NewGame(10, 10, 7, "sword");
 		BBFFCombatController c = Fight("{\"ffenemy skill offset\": 0, \"ffcombat config update round 1\": \"{\\\"ffenemy skill offset\\\": 3}\"}", "wolf");
-		// A tie with the round's own skills is told as one, though the update makes the enemy stronger.
-		string s = Round(c, 1, 1, 3, 3);
-		Assert.Contains("enemySkillRollNumbers: 7 + 6 =", s);
-		Assert.Contains("popup: Your blows meet; neither of you is hurt.", s);
+		// The round and its luck test are judged with the round's own skills, though the update makes the enemy stronger.
+		string s = Round(c, 1, 1, 2, 2);
+		Assert.Contains("enemySkillRollNumbers: 7 + 4 =", s);
+		c.luckDidFinishWithValues(new ArrayList { 1, 1 });
+		TestGame.Run(1.5f);
+		Assert.Contains("popup: Lucky! Your blow does 2 more damage.", TestGame.Commands("show"));
 		s = Round(c, 1, 1, 1, 1);
 		Assert.Contains("playerSkillRollNumbers: 11 + 2 =", s);
 		Assert.Contains("enemySkillRollNumbers: 10 + 2 =", s);

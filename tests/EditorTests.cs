@@ -50,8 +50,10 @@ public class EditorTests
 		Assert.Contains("gui TextArea \"Edited first part.\"", shown);
 		Assert.Contains("gui TextArea \"Edited second part.\"", shown);
 
-		TestGame.Commands("click Save", "scene newGame");
+		// The game that was going on reads the edited section, and so does a new one.
+		TestGame.Commands("click Save", "scene game");
 		Assert.Contains("Edited first part.\n  Edited second part.\n  Roll your skill\n", TestGame.Commands("show"));
+		Assert.Contains("Edited first part.\n", TestGame.Commands("scene newGame", "show"));
 		Assert.Contains("Edited second part.", File.ReadAllText(Path.Combine(dir, "sample_external.txt")));
 	}
 }
