@@ -123,7 +123,7 @@ public class BBBigImage : MonoBehaviour
 			return shouldItWork;
 		
 		// Only the extension is stripped, because Resources.Load takes paths without one.
-		string withoutName = name.Replace(".png", "").Replace(".jpg", "").Replace("jpeg", "");
+		string withoutName = name.Replace(".png", "").Replace(".jpg", "").Replace(".jpeg", "");
 		
 		string prefix = BBConfigManager.instance.stringForKey("gamebookPrefix");
 		string imageDirectory = "GAML/" + prefix + "Images/";

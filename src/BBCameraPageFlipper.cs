@@ -42,7 +42,7 @@ public class BBCameraPageFlipper : MonoBehaviour
 		resetRect.width = percentWidth;
 		resetRect.x = ( 1.0f - percentWidth ) / 2.0f;
 		
-		// Stored as a local position, but reset restores it as a world position.
+		// Stored as a local position, and reset restores it as one.
 		resetPosition = pageFlipCam.transform.localPosition;
 		
 		// pageCell must be assigned; pageCell2 is optional.
@@ -56,7 +56,7 @@ public class BBCameraPageFlipper : MonoBehaviour
 	public void reset()
 	{
 		pageFlipCam.rect = resetRect;
-		pageFlipCam.transform.position = resetPosition;
+		pageFlipCam.transform.localPosition = resetPosition;
 	}
 	
 	public void doFlipForward()

@@ -13,11 +13,11 @@ public class BBConfigTextMesh : MonoBehaviour {
     {
         theMesh = (TextMesh)GetComponent(typeof(TextMesh));
         theMesh.text = BBConfigManager.instance.stringForKey(configKey);
-        // Sets the colour on the shared font material, affecting every mesh using that font.
-        theMesh.font.material.color = textColor;
+        // Sets the colour on this mesh's own material, so meshes sharing a font keep their own colours.
+        renderer.material.color = textColor;
         Vector3 localScale = transform.localScale;
-        // Loops forever if maxWidth cannot be reached, for example when bounds do not change.
-        while(renderer.bounds.size.x > maxWidth) {
+        // Shrinks in steps of 0.5 and stops at the last positive scale when maxWidth cannot be reached.
+        while(renderer.bounds.size.x > maxWidth && localScale.x > 0.5f) {
             localScale.x -= 0.5f;
             localScale.y -= 0.5f;
             localScale.z -= 0.5f;

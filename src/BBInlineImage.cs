@@ -102,9 +102,9 @@ public class BBInlineImage : MonoBehaviour {
 			return;
 		}
 		
-		// Scales by the longer side: 1000x500 with max width 600 gives scale 0.6, so 600x300.
+		// Scales by the tighter limit: 1000x500 with max width 600 gives scale 0.6, so 600x300.
 		float scale = maxHeight/finalHeight;
-		if (finalWidth > finalHeight) {
+		if (maxWidth/finalWidth < scale) {
 			scale = maxWidth/finalWidth;
 		}
 		finalWidth = finalWidth * scale;

@@ -146,8 +146,9 @@ public class BBLayoutLine {
 	}
 	
 	public void layoutJustify() {
-		// A hard-broken line that needed no squeeze stays left-aligned instead of being stretched.
-		if (linebreak && wordCompressFactor >= 1f) {
+		// A hard-broken line, or a lone word, that needed no squeeze stays left-aligned instead of
+		// being stretched.
+		if ((linebreak || words.Count == 1) && wordCompressFactor >= 1f) {
 			return;
 		}
 		
@@ -175,7 +176,7 @@ public class BBLayoutLine {
 		
 		// Snaps y to a whole screen pixel on a 768-unit tall frame centred on zero, so text is not
 		// blurred.
-		float pixelWidth = BBOrientationController.screenHeight/768f;
+		float pixelWidth = 768f/BBOrientationController.screenHeight;
 		float onPixelY = (tmpVect.y + 384f)/pixelWidth;
 		onPixelY = Mathf.RoundToInt(onPixelY)*pixelWidth;
 		tmpVect.y = onPixelY - 384f;
@@ -231,8 +232,10 @@ public class BBLayoutLine {
 		}
 
 		// The word is placed only after the fit check on word and button together, so neither
-		// lands alone.
-		addWord(word);
+		// lands alone; a word that does not fit takes its button with it to the next line.
+		if (!addWord(word)) {
+			return false;
+		}
 		insertionPoint.x = insertionPoint.x - spaceWidth;
 		subview.gameObject.transform.localPosition = insertionPoint + imageOffset(subview);
 

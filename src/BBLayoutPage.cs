@@ -303,9 +303,8 @@ public class BBLayoutPage : MonoBehaviour {
         wordImg.textMesh.font = font;
         wordImg.gameObject.renderer.material = font.material;
 
-        // This checks the page's own dynamicFonts flag, which Start sets to false, and not the
-        // global flag that addWord uses.
-        if ( dynamicFonts ) {
+        // The global flag, as addWord uses, so a pooled word does not keep an old style.
+        if ( BBFontController.instance.dynamicFonts ) {
 
             if ( dropShadow ) {
                 wordImg.textMesh.fontStyle = FontStyle.Bold;

@@ -159,6 +159,7 @@ public class BBLayoutSection {
         object obj;
         bool success = false;
         int previousTokenIndex = tokenIndex;
+        bool previousFilterIsActive = filterIsActive;
 
         // An indent that ended the previous page carries over to the start of this one.
         if ( lastTagWasIndent ) {
@@ -167,6 +168,7 @@ public class BBLayoutSection {
 
         while ( tokenIndex < section.tokenList.Count ) {
 
+            bool indentBefore = lastTagWasIndent;
             lastTagWasIndent = false;
             obj = section.tokenList[tokenIndex];
             success = false;
@@ -203,10 +205,13 @@ public class BBLayoutSection {
                 forceAllPageBreaks = true;
                 resetPageLayout();
                 tokenIndex = previousTokenIndex;
+                filterIsActive = previousFilterIsActive;
                 resetPage( thisPage );                   //try again with pagebreaks nuked
                 continue;
             }
 
+            // The token that did not fit opens the next page, with the indent that came before it.
+            lastTagWasIndent = indentBefore;
             break;
         }
 
@@ -405,6 +410,8 @@ public class BBLayoutSection {
         }
 
         if ( recordType == "forcePagebreak" ) {
+            // A forced break ends the page; it is no overflow, so an earlier soft break does not retry it.
+            pageBreakPage = null;
             tokenIndex++;
             return false;
         }

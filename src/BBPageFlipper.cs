@@ -176,6 +176,8 @@ public class BBPageFlipper : MonoBehaviour
 
 			pageCamera.transform.position = desiredPosition;
 			
+			if (markerController == null)
+				return;
 			markerController.markerIndex = pageIndex + 1;
 			markerController.pageCount = masterLayout.pageCount;
 			
@@ -195,7 +197,7 @@ public class BBPageFlipper : MonoBehaviour
 			
 			updatePageMarker();
 			
-			if (markerController.markerIndex == markerController.pageCount)
+			if (markerController != null && markerController.markerIndex == markerController.pageCount)
 				BBNotificationServer.instance.postNotification("BBLastPageInSectionReached");
 		}
 		
@@ -244,7 +246,7 @@ public class BBPageFlipper : MonoBehaviour
 		{
 			masterLayout.linkManager.notifyLinks();
 			
-			if (markerController.markerIndex == markerController.pageCount)
+			if (markerController != null && markerController.markerIndex == markerController.pageCount)
 				BBNotificationServer.instance.postNotification("BBLastPageInSectionReached");
 			
 		}

@@ -85,6 +85,11 @@ public class ReadingTests
 			Assert.DoesNotContain("sectionHeader: ", turned);
 		}
 		Assert.Matches(page1, TestGame.Commands("swipe right", "show"));
+		// With no page marker (updatePageMarker allows none) a turn still completes.
+		(Object.FindObjectOfType(typeof(BBPageFlipper)) as BBPageFlipper).markerController = null;
+		Assert.Matches(page2, TestGame.Commands("swipe left", "show"));
+		Assert.Empty(Engine.errors);
+		TestGame.Commands("swipe right");
 
 		Assert.Contains("fontBigger: A+", TestGame.Commands("tap navStrip", "show"));
 		Assert.DoesNotContain("fontBigger", TestGame.Commands("swipe up", "show"));
@@ -164,6 +169,14 @@ public class ReadingTests
 		Assert.Equal(pagebreak && pages > 1, Words(s.pageAtIndex(0)) == "a short opening ends here.");
 	}
 
+	[Fact]
+	public void AForcedPageBreakAfterASoftOneEndsThePageWhereItStands()
+	{
+		BBLayoutSection s = Lay(Game(), Text("opening") + ",{'type':'pagebreak'}," + Text("more text.") + ",{'type':'forcePagebreak'}," + Text("next page"));
+		Assert.Equal(2, s.pageCount());
+		Assert.Equal("opening more text.", Words(s.pageAtIndex(0)));
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
@@ -187,6 +200,15 @@ public class ReadingTests
 		Assert.Equal(2 * s.columnDistance, Mathf.Abs(placeholder.transform.localPosition.x - last.transform.localPosition.x), 1);
 		// A one-page section stands on the right, as a book's first page does.
 		Assert.Equal(realPages == 1, placeholder.transform.localPosition.x < last.transform.localPosition.x);
+	}
+
+	[Fact]
+	public void AnInlineImageKeepsWithinBothTheWidthAndTheHeightLimit()
+	{
+		Game(480, 320, section: 2);
+		BBInlineImage gate = Object.FindObjectsOfType(typeof(BBInlineImage)).Cast<BBInlineImage>().First(i => i.imageName == "gate_col");
+		Assert.InRange(gate.finalWidth, 1, BBOrientationController.instance.maxInlineImageWidth);
+		Assert.InRange(gate.finalHeight, 1, BBOrientationController.instance.maxInlineImageHeight);
 	}
 
 	[Fact]

@@ -115,6 +115,18 @@ public class StartupTests
 	}
 
 	[Fact]
+	public void AConfigTitleThatCannotReachItsWidthStopsAtItsLastPositiveScale()
+	{
+		TestGame.Fresh();
+		TestGame.Boot();
+		GameObject title = new GameObject("longTitle");
+		title.AddComponent<TextMesh>().font = new Font("Title");
+		title.AddComponent<BBConfigTextMesh>().configKey = "bookTitle";
+		TestGame.Run(0.1f);
+		Assert.Equal(0.5f, title.transform.localScale.x);
+	}
+
+	[Fact]
 	public void TheFullScreenImageShowsOnItsButtonAndATapFadesItOutAndRemovesIt()
 	{
 		TestGame.Fresh();
