@@ -226,11 +226,12 @@ public class BBAchievementController : MonoBehaviour {
             //do not re-post achievements
             return;
         }
-        // The classic win counts only for a character carrying DifficultyLevelClassic.
+        // The classic win counts only for a character carrying DifficultyLevelClassic; a silent
+        // gain without a character (a restore of gained achievements) keeps it.
         if(achievementToGain.gameID == BBConfigManager.instance.stringForKey("classicWinAchievementGameID")) {
-            if(character == null)
+            if(character == null && doShowPopup)
                 return;
-            if(character.inventoryItemQuantity("DifficultyLevelClassic") == 0)
+            if(character != null && character.inventoryItemQuantity("DifficultyLevelClassic") == 0)
                 return;
         }
         // Records both the ACH key and the gameID, so item chains that require this achievement

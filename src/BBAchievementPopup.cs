@@ -45,6 +45,7 @@ public class BBAchievementPopup : MonoBehaviour {
         BBAchievement achieve = BBAchievementController.instance.achievementWithGameID(achievementID);
         if(achieve == null) {
             Debug.Log("cannot find achievement! " + achievementID);
+            unPop();
             return;
         }
         string labelText = BBConfigManager.instance.stringForKey(contentKey).Replace("<insert>", achieve.description);

@@ -26,7 +26,8 @@ public class BBCombatSheetSlider : MonoBehaviour
 	
 	void showCombatSheet()
 	{
-		// Restores full scale, undoing smash from the last hide.
+		// Restores full scale, undoing smash from the last hide, and stops a smash still pending.
+		CancelInvoke("smash");
 		transform.localScale = Vector3.one;
 		Vector3 tiltAngle = transform.localEulerAngles;
 		tiltAngle.z = skewAngle;

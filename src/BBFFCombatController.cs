@@ -231,12 +231,12 @@ public class BBFFCombatController : MonoBehaviour {
 		enemyStamina = BBSystemHelper.intFromHashObject( enemyRecord["lifeValue"] );
 
 		// With this option set, the enemy resumes from the stamina saved by
-		// applyResultsToCharacter, overriding lifeValue. If no such item exists, the value comes
-		// from inventoryItemQuantity for a missing item.
+		// applyResultsToCharacter, overriding lifeValue. If no such item exists, lifeValue stays.
 		if (BBConfigManager.instance.boolForKey("combat continues from previous"))
 		{
 			string itemID = "BBPreviousCombatStamina_" + enemyID;
-			enemyStamina = character.inventoryItemQuantity(itemID);
+			if (character.inventoryItem(itemID) != null)
+				enemyStamina = character.inventoryItemQuantity(itemID);
 		}
 
 		
@@ -962,6 +962,8 @@ public class BBFFCombatController : MonoBehaviour {
 		if (enemyStamina > 0)
 		{
 			string itemID = "BBPreviousCombatStamina_" + enemyID;
+			// Replaces a stamina saved by an earlier fight, which pickupItem would add to.
+			character.dropItemWithID(itemID, character.inventoryItemQuantity(itemID));
 			BBInventoryItem itemEnemyStamina = new BBInventoryItem(itemID, "hidden", itemID, enemyStamina, 0);
 			BBGameController.instance.character.pickupItem(itemEnemyStamina);
 		}

@@ -9,7 +9,7 @@ public class BBLogEventAction : MonoBehaviour
 	void doTouchUp()
 	{
 		// With no param, only the bare event is logged.
-		if(param == null)
+		if(string.IsNullOrEmpty(param))
 		{
 			BBMetricsController.logEvent(eventKey);
 		}

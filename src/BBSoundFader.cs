@@ -10,6 +10,8 @@ public class BBSoundFader : MonoBehaviour {
 
     public void fadeIn() 
     {
+        // A fade still running would go on setting the volume, and a fade-out would stop the sound.
+        StopAllCoroutines();
         // Starts near silence rather than zero, then ramps up to playVolume.
         audio.volume = 0.001f;
         audio.Play();
@@ -17,6 +19,7 @@ public class BBSoundFader : MonoBehaviour {
     }
     public void fadeOut() 
     {
+        StopAllCoroutines();
         StartCoroutine(crossfade(0f));
     }
     IEnumerator crossfade(float finalVolume) 
@@ -32,8 +35,7 @@ public class BBSoundFader : MonoBehaviour {
             audio.volume = Mathf.Lerp(startVolume, finalVolume, fCurrLerp);
             yield return new WaitForSeconds(0.05f);
         }
-        // Only a fade to exactly zero stops playback; overlapping fades on one source run
-        // concurrently.
+        // Only a fade to exactly zero stops playback; a new fade on the source stops this one.
         if(finalVolume == 0f) {
             audio.Stop();
         }

@@ -41,10 +41,11 @@ public class AchievementTests
 	[Theory]
 	[InlineData(4, false)]
 	[InlineData(5, true)]
-	public void TradesGainHagglerAtItsCount(int trades, bool gained)
+	public void TradesGainHagglerAtItsCountAndItPopsPastAnUnknownOne(int trades, bool gained)
 	{
 		TestGame.Fresh();
 		TestGame.Load("mainMenu");
+		BBAchievementPopup.popupWithAchievement("bogus");
 		BBCharacter hero = new BBCharacter();
 		for (int i = 0; i < trades; i++) hero.pickupItemWithID("tradeWasMade", 1);
 		Assert.Equal(gained, Achievements.hasGainedAchievement("achHaggler"));

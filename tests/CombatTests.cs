@@ -135,7 +135,8 @@ public class CombatTests
 	public void EscapeFromItsRoundCostsDamageAndTheEnemyKeepsItsStamina()
 	{
 		BBCharacter ch = NewGame(7, 10, 7);
-		BBFFCombatController c = Fight("{\"allowCombatEscape\": true, \"ffcombat escape round\": 2, \"ffenemy skill offset\": 0}", "wolf");
+		BBFFCombatController c = Fight("{\"allowCombatEscape\": true, \"ffcombat escape round\": 2, \"ffenemy skill offset\": 0, \"combat continues from previous\": true}", "wolf");
+		Assert.Contains("enemyStamina: 6", TestGame.Commands("show"));
 		Assert.DoesNotContain("[Escape]", Round(c, 6, 6, 1, 1));
 		string s = Round(c, 3, 3, 3, 3);
 		Assert.Matches(@"\[Escape\] \(tap (popupButton1)\)", s);
@@ -149,6 +150,10 @@ public class CombatTests
 
 		Fight("{\"combat continues from previous\": true}", "wolf");
 		Assert.Contains("enemyStamina: 4", TestGame.Commands("show"));
+		Round(c, 6, 6, 1, 1);
+		Round(c, 3, 3, 3, 3);
+		TestGame.Commands("tap popupButton1", "tap popupButton0");
+		Assert.Equal(2, ch.inventoryItemQuantity("BBPreviousCombatStamina_wolf"));
 	}
 
 	[Fact]

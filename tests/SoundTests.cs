@@ -62,6 +62,14 @@ public class SoundTests
 		Assert.False(battle.isPlaying);
 		Assert.Equal(!onlyInMenu, background.isPlaying);
 
+		// A fight that ends at once: the fade back in outlasts the fade-out still running.
+		BBNotificationServer.instance.postNotification("BBCrossfadeToCombat");
+		TestGame.Run(0.3f);
+		BBNotificationServer.instance.postNotification("BBCrossfadeToBackground");
+		TestGame.Run(1);
+		Assert.Equal(!onlyInMenu, background.isPlaying);
+		Assert.False(battle.isPlaying);
+
 		TestGame.Commands("pref BBMusicOn 0");
 		Assert.False(background.isPlaying || battle.isPlaying);
 	}

@@ -166,10 +166,14 @@ public class StartupTests
 	}
 
 	[Fact]
-	public void FpsShowsTheFrameRate()
+	public void FpsShowsTheFrameRateAndTheSpinningDieRepaintsOneTexture()
 	{
 		TestGame.Fresh();
 		TestGame.Boot();
 		Assert.Contains("fps: x:" + (1 / Engine.frameTime).ToString("f2"), TestGame.Commands("show"));
+		Renderer die = GameObject.Find("spinningDie").GetComponent<Renderer>();
+		Texture painted = die.material.mainTexture;
+		TestGame.Run(1);
+		Assert.Same(painted, die.material.mainTexture);
 	}
 }

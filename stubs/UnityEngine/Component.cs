@@ -61,6 +61,8 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) => Engine.StartRoutine(this, methodName);
 
 		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time });
+		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
+		public void StopAllCoroutines() => Engine.StopRoutines(this);
 	}
 
 	public class YieldInstruction { }
