@@ -188,8 +188,9 @@ public class BBOrientationController : MonoBehaviour {
 	
 	/// <summary>
 	/// Walks the config in list order. An exact width and height match wins. An entry at least as
-	/// large as the screen stops the search and leaves the previous entry's values in place. Any
-	/// other entry is recorded as it goes, so the last smaller entry becomes the fallback.
+	/// large as the screen stops the search and leaves the previous entry's values in place; the
+	/// first entry has none before it, so it is recorded. Any other entry is recorded as it goes,
+	/// so the last smaller entry becomes the fallback.
 	/// </summary>
 	private void calculateAspectScale(){
 
@@ -234,7 +235,7 @@ public class BBOrientationController : MonoBehaviour {
 			 
 			
 			//default to the size at or above our screen
-			if(x >= width && y >= height){
+			if(x >= width && y >= height && set != aspectConfigList[0]){
 				Debug.Log ("FOUND IT! (the last one)");
 		
 				return;

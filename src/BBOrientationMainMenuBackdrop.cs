@@ -8,12 +8,14 @@ public class BBOrientationMainMenuBackdrop : BBOrientationSizer {
 	
 	public override void orientationWillChange () {
 		base.orientationWillChange();
-		// Places the backdrop's centre so that the sized height sits against the top. For example,
-		// 1024 - 800 = 224, giving y = 112.
+		// With pegToTopOfScreen, places the backdrop's centre so that the sized height sits against
+		// the top. For example, 1024 - 800 = 224, giving y = 112.
 		float offset = BBOrientationController.screenHeight - endScale.y;
 		startPosition = gameObject.transform.localPosition;
 		endPosition = gameObject.transform.localPosition;
-		endPosition.y = offset / 2f;
+		if(pegToTopOfScreen){
+			endPosition.y = offset / 2f;
+		}
 	}
 	
 	public override void moveToLerp (float lerpValue) {

@@ -55,7 +55,7 @@ public class BBOrientationTable : BBOrientationAnimation {
 	
 	public override void orientationWillChange () {
 		
-		// currentBounds is set only at setup, so every change animates from the setup layout.
+		// Each change animates from the layout the last one ended in.
 		startBounds = currentBounds;
 		startCellSize = currentCellSize;
 		
@@ -67,6 +67,8 @@ public class BBOrientationTable : BBOrientationAnimation {
 			endBounds = portraitBounds;
 			endCellSize = portraitCellSize;
 		}
+		currentBounds = endBounds;
+		currentCellSize = endCellSize;
 		
 	}
 			
@@ -92,8 +94,8 @@ public class BBOrientationTable : BBOrientationAnimation {
 		anAnswer.x = (cell.x * relativeIndex) + (cell.x  / 2) - (bounds.extents.x) + sidePadding;
 		anAnswer.y = (cell.y * row) + (cell.y / 2);
 		anAnswer.y *= -1;
-		// This uses the world z, not the local z.
-		anAnswer.z = transform.position.z;
+		// Children sit in the table's own plane.
+		anAnswer.z = 0f;
 		return anAnswer;
 	}
 	

@@ -23,8 +23,8 @@ public class BBStandaloneButton : MonoBehaviour
 			}
 		}
 		
-		// Mouse is checked as well, so one frame can deliver two taps.
-		if (Input.GetMouseButtonUp(0))
+		// The mouse counts only without touches, as a touch is also reported as a mouse click.
+		if (Input.touchCount == 0 && Input.GetMouseButtonUp(0))
 		{
 			if(Physics.Raycast(raycastCamera.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, cullingMask.value))
 			{

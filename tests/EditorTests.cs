@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class EditorTests
@@ -38,6 +40,19 @@ public class EditorTests
 		string shown = TestGame.Commands("click Editor", "click Hide Back Buttons", "click Go To Section", "type 0 7", "click GO!", "click Close", "show");
 		Assert.Contains("(section 7)", shown);
 		Assert.DoesNotContain("Back to", shown);
+	}
+
+	[Fact]
+	public void TheEditorsStandaloneButtonActsOnceForATapThatIsAlsoAClick()
+	{
+		TestGame.Fresh();
+		TestGame.Load("editor");
+		StringWriter log = new StringWriter();
+		TextWriter stderr = Console.Error;
+		Console.SetError(log);
+		try { TestGame.Commands("tap standaloneButton"); }
+		finally { Console.SetError(stderr); }
+		Assert.Single(Regex.Matches(log.ToString(), "touch UP!!"));
 	}
 
 	[Fact]

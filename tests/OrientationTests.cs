@@ -42,7 +42,8 @@ public class OrientationTests
 	[InlineData(1024, 768, 1f, true, OrientationResolution.Standard, 11)]
 	[InlineData(600, 400, 0.5f, false, OrientationResolution.Low, 9)]
 	[InlineData(3000, 2000, 2f, true, OrientationResolution.High, 12)]
-	public void TheAspectSetIsTheExactSizeElseTheLastOneBeforeALargerSet(int w, int h, float scale, bool twoColumns, OrientationResolution rez, float fontSize)
+	[InlineData(240, 320, 0.5f, false, OrientationResolution.Low, 9)]
+	public void TheAspectSetIsTheExactSizeElseTheLastOneBeforeALargerSetOrTheFirst(int w, int h, float scale, bool twoColumns, OrientationResolution rez, float fontSize)
 	{
 		ReadingTests.Start(w, h);
 		BBOrientationController c = BBOrientationController.instance;

@@ -39,7 +39,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Touches set by the host last for one frame (the next Step); the mouse is never pressed.</summary>
+	/// <summary>Touches set by the host last for one frame (the next Step); as in Unity (simulateMouseWithTouches), the first touch is also mouse button 0.</summary>
 	public static class Input
 	{
 		static Touch[] current = new Touch[0];
@@ -47,10 +47,11 @@ namespace UnityEngine
 		public static Touch[] touches => (Touch[])current.Clone();
 		public static int touchCount => current.Length;
 		public static Touch GetTouch(int index) => current[index];
-		public static Vector3 mousePosition => Vector3.zero;
-		public static bool GetMouseButtonDown(int button) => false;
-		public static bool GetMouseButtonUp(int button) => false;
-		public static bool GetMouseButton(int button) => false;
+		public static Vector3 mousePosition => current.Length > 0 ? (Vector3)current[0].position : Vector3.zero;
+		public static bool GetMouseButtonDown(int button) => Mouse(button, TouchPhase.Began);
+		public static bool GetMouseButtonUp(int button) => Mouse(button, TouchPhase.Ended);
+		public static bool GetMouseButton(int button) => button == 0 && current.Length > 0 && current[0].phase != TouchPhase.Ended && current[0].phase != TouchPhase.Canceled;
+		static bool Mouse(int button, TouchPhase phase) => button == 0 && current.Length > 0 && current[0].phase == phase;
 
 		public static void SetTouches(params Touch[] touches) => current = touches ?? new Touch[0];
 		internal static void EndFrame() => current = new Touch[0];
