@@ -107,6 +107,7 @@ public static partial class GameScene
 		BBConfigTextMesh title = Text("title", header, 0, -16, "", uiFont).gameObject.Add<BBConfigTextMesh>();
 		title.configKey = "bookTitle";
 		title.maxWidth = W - 40;
+		title.textColor = Color.black;
 		TextMesh sectionHeader = Text("sectionHeader", header, 0, -16, "Section", uiFont);
 		GameObject corner = Obj("headerCorner", ui, W / 2, H / 2, -1);
 		corner.Add<BBOrientationEdger>().edge = BBFrameEdge.NORTH_EAST;

@@ -13,8 +13,6 @@ public class BBConfigTextMesh : MonoBehaviour {
     {
         theMesh = (TextMesh)GetComponent(typeof(TextMesh));
         theMesh.text = BBConfigManager.instance.stringForKey(configKey);
-        // Sets the colour on this mesh's own material, so meshes sharing a font keep their own colours.
-        renderer.material.color = textColor;
         Vector3 localScale = transform.localScale;
         // Shrinks in steps of 0.5 and stops at the last positive scale when maxWidth cannot be reached.
         while(renderer.bounds.size.x > maxWidth && localScale.x > 0.5f) {
@@ -24,6 +22,9 @@ public class BBConfigTextMesh : MonoBehaviour {
             transform.localScale = localScale;
         }
         BBFontController.setLabelFont(theMesh);
+        // Sets the colour on this mesh's own material, once the label font has set the font's, so
+        // meshes sharing a font keep their own colours.
+        renderer.material.color = textColor;
         if(BBNotificationServer.instance != null) {
             BBNotificationServer.instance.addObserver(gameObject, "BBConfigDidUpdate");
         }

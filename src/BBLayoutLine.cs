@@ -146,9 +146,9 @@ public class BBLayoutLine {
 	}
 	
 	public void layoutJustify() {
-		// A hard-broken line, or a lone word, that needed no squeeze stays left-aligned instead of
+		// A hard-broken line that needed no squeeze, or a lone word, stays left-aligned instead of
 		// being stretched.
-		if ((linebreak || words.Count == 1) && wordCompressFactor >= 1f) {
+		if ((linebreak && wordCompressFactor >= 1f) || words.Count == 1) {
 			return;
 		}
 		
