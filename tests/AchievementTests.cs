@@ -98,15 +98,11 @@ public class AchievementTests
 		TestGame.Fresh();
 		TestGame.Load("mainMenu");
 		PlayerPrefs.SetString("BBGameCenterAchievementsGained", "HOH_101,HOH_999,junk,HOH_202");
-		StringWriter log = new StringWriter();
-		TextWriter stderr = Console.Error;
-		Console.SetError(log);
-		try { TestGame.Commands("tap restoreAchievements"); }
-		finally { Console.SetError(stderr); }
+		string log = TestGame.Logged("tap restoreAchievements");
 		Assert.True(Achievements.hasGainedAchievement("achReady"));
 		Assert.True(Achievements.hasGainedAchievement("imgTower"));
-		Assert.Contains("BAD GCID: HOH_999", log.ToString());
-		Assert.Contains("BAD GCID: junk", log.ToString());
+		Assert.Contains("BAD GCID: HOH_999", log);
+		Assert.Contains("BAD GCID: junk", log);
 		Assert.Null(Popped());
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -47,12 +46,7 @@ public class EditorTests
 	{
 		TestGame.Fresh();
 		TestGame.Load("editor");
-		StringWriter log = new StringWriter();
-		TextWriter stderr = Console.Error;
-		Console.SetError(log);
-		try { TestGame.Commands("tap standaloneButton"); }
-		finally { Console.SetError(stderr); }
-		Assert.Single(Regex.Matches(log.ToString(), "touch UP!!"));
+		Assert.Single(Regex.Matches(TestGame.Logged("tap standaloneButton"), "touch UP!!"));
 	}
 
 	[Fact]

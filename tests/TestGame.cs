@@ -44,6 +44,17 @@ public static class TestGame
 		return output.ToString();
 	}
 
+	/// <summary>Runs host commands and returns what the game logged meanwhile (Debug.Log goes to standard error).</summary>
+	public static string Logged(params string[] lines)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter stderr = Console.Error;
+		Console.SetError(log);
+		try { Commands(lines); }
+		finally { Console.SetError(stderr); }
+		return log.ToString();
+	}
+
 	/// <summary>Flips forward through the section until the active link with these words shows; returns its tap command (fails the test when it does not show).</summary>
 	public static string ActiveLink(string words)
 	{
