@@ -1,4 +1,4 @@
-// Achievements (issue 8): pop-ups, counts kept across a restart, the wall, the gallery and the restore button.
+// Achievements: pop-ups, counts kept across a restart, the wall, the gallery and the restore button.
 using System;
 using System.Collections;
 using System.IO;

@@ -1,4 +1,4 @@
-// Saving, continuing and bookmarks (issue 9).
+// Saving, continuing and bookmarks.
 using System.Collections;
 using System.IO;
 using UnityEngine;
