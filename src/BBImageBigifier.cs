@@ -8,7 +8,7 @@ public class BBImageBigifier : MonoBehaviour
 	{
 		// Page buttons are hidden before the viewer opens, so they don't overlap the image.
 		BBNotificationServer.instance.postNotification("BBHidePageButtons");
-		BBInlineImage inlineImage = this.GetComponent<BBInlineImage>() as BBInlineImage;
+		BBInlineImage inlineImage = this.GetComponent<BBInlineImage>();
 		if(inlineImage != null)
 		{
 			handleInline(inlineImage);

@@ -23,7 +23,7 @@ public class BBInventoryCategory : MonoBehaviour
 	{
 		foreach (Transform childTransform in parentTransform)
 		{
-			UILabel childLabel = childTransform.gameObject.GetComponent<UILabel>() as UILabel;
+			UILabel childLabel = childTransform.gameObject.GetComponent<UILabel>();
 			if (childLabel != null)
 			 return childLabel;
 		}

@@ -38,7 +38,7 @@ public class BBInventoryItemQuantity : MonoBehaviour
 	
 	public void setLabelContent(string content)
 	{
-		UILabel myLabel = gameObject.GetComponent<UILabel>() as UILabel;
+		UILabel myLabel = gameObject.GetComponent<UILabel>();
 		myLabel.text = content;
 		myLabel.MarkAsChanged();
 		

@@ -62,7 +62,7 @@ public class BBInventoryUsable : BBInventoryCategory
 				continue; 
 			
 			filterCount++;
-			GameObject button = NGUITools.AddChild(gameObject, buttonPrefab) as GameObject;
+			GameObject button = NGUITools.AddChild(gameObject, buttonPrefab);
 			buttons.Add(button);
 			
 			button.transform.parent 	  = transform;

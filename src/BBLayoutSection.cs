@@ -70,7 +70,7 @@ public class BBLayoutSection {
 
         if ( placeholderPage == null ) {
 
-            GameObject pageObject = (GameObject)UnityEngine.Object.Instantiate( placeholderPrefab ) as GameObject;
+            GameObject pageObject = (GameObject)UnityEngine.Object.Instantiate( placeholderPrefab );
             pageObject.name = "placeholderPage";
 
             pageObject.transform.parent = pageHolder.transform;
@@ -234,7 +234,7 @@ public class BBLayoutSection {
     public BBLayoutPage nextAvailablePage() {
 
         if ( pageIndex == pages.Count ) {
-            GameObject pageObject = (GameObject)UnityEngine.Object.Instantiate( pagePrefab ) as GameObject;
+            GameObject pageObject = (GameObject)UnityEngine.Object.Instantiate( pagePrefab );
             pageObject.name = "page_" + pageIndex;
             pageObject.transform.parent = pageHolder.transform;
             BBLayoutPage newPage = (BBLayoutPage)pageObject.GetComponent( typeof( BBLayoutPage ) );
