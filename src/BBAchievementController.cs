@@ -78,7 +78,6 @@ public class BBAchievementController : MonoBehaviour {
             string bookPath = BBConfigManager.instance.stringForKey("gamebookPrefix");
             theBook = BBGameController.bookWithName(bookPath);
         }
-        string allIDs = string.Empty;
         ArrayList allAchievements = theBook.gameObjectsOfType("achievement");
         foreach(Hashtable record in allAchievements) {
             BBAchievement achieve = new BBAchievement(record);
@@ -94,8 +93,6 @@ public class BBAchievementController : MonoBehaviour {
             if(hasGainedAchievement(achieve)) {
                 submitToGameCenter(achieve);
             }
-            // allIDs is built but not read.
-            allIDs = allIDs + "," + achieve.gameID;
         }
     }
     public void submitToGameCenter(BBAchievement newAchievement) 

@@ -885,9 +885,6 @@ public class BBFFCombatController : MonoBehaviour {
 		int playerAttack = playerSkill + playerRollTotal;
 		int enemyAttack = enemySkill + enemyRollTotal;
 		
-		Color slashColor = Color.white;
-		slashColor.a = 0f;
-		
 		updateLabels();
 		
 		if (!forcePlayerSlash && playerAttack > enemyAttack)

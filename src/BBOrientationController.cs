@@ -70,10 +70,6 @@ public class BBOrientationController : MonoBehaviour {
 		savedScreenWidth = Screen.width;
 		orientation = Input.deviceOrientation;
 		
-		float smallStart = Screen.height;
-		if(smallStart < Screen.width){
-			smallStart = Screen.width;
-		}
 		BBNotificationServer.instance.addObserver(gameObject , "BBConfigDidUpdate");
 		// Order matters: the config must be loaded before the scale is chosen, and currentRezSet
 		// must be set before the resolution mode and font size read it.
