@@ -245,9 +245,9 @@ public class BBAchievementController : MonoBehaviour {
     }
     public void gainAchievementWithImage(string imageName) 
     {
-        foreach(BBAchievement aSprite in imageAchievements) {
-            if(aSprite.imageRequired == imageName) {
-                gainAchievement(aSprite, false, null);
+        foreach(BBAchievement anAchievement in imageAchievements) {
+            if(anAchievement.imageRequired == imageName) {
+                gainAchievement(anAchievement, false, null);
                 // Re-checks item achievements since the image may complete a chain.
                 checkItemAchievements(null);
                 return;
@@ -265,9 +265,9 @@ public class BBAchievementController : MonoBehaviour {
     }
     public void gainImageAchievementWithID(string imageID) 
     {
-        foreach(BBAchievement aSprite in imageAchievements) {
-            if(aSprite.gameID == imageID) {
-                gainAchievement(aSprite, false, null);
+        foreach(BBAchievement anAchievement in imageAchievements) {
+            if(anAchievement.gameID == imageID) {
+                gainAchievement(anAchievement, false, null);
                 checkItemAchievements(null);
                 return;
             }
@@ -310,9 +310,9 @@ public class BBAchievementController : MonoBehaviour {
                 return anAchievement;
             }
         }
-        foreach(BBAchievement aSprite in imageAchievements) {
-            if(aSprite.gameID == gameID)
-                return aSprite;
+        foreach(BBAchievement anAchievement in imageAchievements) {
+            if(anAchievement.gameID == gameID)
+                return anAchievement;
         }
 
         return null;

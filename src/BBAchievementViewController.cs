@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// extras hide.
 /// </summary>
 public class BBAchievementViewController : MonoBehaviour {
-    ArrayList achievementSprites = new ArrayList();
+    ArrayList achievementButtons = new ArrayList();
 
     public void Start() 
     {
@@ -16,11 +16,11 @@ public class BBAchievementViewController : MonoBehaviour {
 
     public void lateLoad() 
     {
-        achievementSprites.AddRange(FindObjectsOfType(typeof(BBAchievementButton)));
+        achievementButtons.AddRange(FindObjectsOfType(typeof(BBAchievementButton)));
         List<BBAchievement> allAchievements = new List<BBAchievement>();
         allAchievements.AddRange(BBAchievementController.instance.itemAchievementList());
         
-        foreach(BBAchievementButton aButton in achievementSprites) {
+        foreach(BBAchievementButton aButton in achievementButtons) {
             if(aButton.achievementID == null || aButton.achievementID == string.Empty) {
             } else {
                 BBAchievement found = BBAchievementController.instance.achievementWithGameID(aButton.achievementID);
@@ -29,7 +29,7 @@ public class BBAchievementViewController : MonoBehaviour {
             }
         }
         int count = 0;
-        foreach(BBAchievementButton aButton in achievementSprites) {
+        foreach(BBAchievementButton aButton in achievementButtons) {
             if(aButton.achievementID != null && aButton.achievementID != string.Empty) {
                 aButton.updateDisplay();
             } else if(allAchievements.Count > count) {

@@ -123,7 +123,7 @@ public class BBBigImage : MonoBehaviour
 			return shouldItWork;
 		
 		// Only the extension is stripped, because Resources.Load takes paths without one.
-		string withoutName = name.Replace(".png", "").Replace(".jpg", "").Replace(".jpeg", "");
+		string nameWithoutExtension = name.Replace(".png", "").Replace(".jpg", "").Replace(".jpeg", "");
 		
 		string prefix = BBConfigManager.instance.stringForKey("gamebookPrefix");
 		string imageDirectory = "GAML/" + prefix + "Images/";
@@ -132,20 +132,20 @@ public class BBBigImage : MonoBehaviour
 		if(BBOrientationController.instance.resolutionMode == OrientationResolution.Low)
 			imageDirectory = "GAML/" + prefix + "ImagesLOW/";
 		
-		shouldItWork = Resources.Load(imageDirectory + withoutName) as Texture;
+		shouldItWork = Resources.Load(imageDirectory + nameWithoutExtension) as Texture;
 		if(shouldItWork != null)
 			return shouldItWork;
 		
 		// Suffix variants are tried in a fixed order, and the first match wins.
-		shouldItWork = Resources.Load(imageDirectory + withoutName + "@2x") as Texture;
+		shouldItWork = Resources.Load(imageDirectory + nameWithoutExtension + "@2x") as Texture;
 		if(shouldItWork != null)
 			return shouldItWork;
 		
-		shouldItWork = Resources.Load(imageDirectory + withoutName + "~ipad") as Texture;
+		shouldItWork = Resources.Load(imageDirectory + nameWithoutExtension + "~ipad") as Texture;
 		if(shouldItWork != null)
 			return shouldItWork;
 		
-		shouldItWork = Resources.Load(imageDirectory + withoutName + "@2x~ipad") as Texture;
+		shouldItWork = Resources.Load(imageDirectory + nameWithoutExtension + "@2x~ipad") as Texture;
 		
 		// May return null if no variant exists.
 		return shouldItWork;		

@@ -141,10 +141,10 @@ public class BBFFCombatController : MonoBehaviour {
 		nextEnemyTitle.gameObject.SetActive(false);
 		nextEnemyName.gameObject.SetActive(false);
 
-		UISprite pss = playerSlash.GetComponent<UISprite>();
-		pss.color = Color.grey;
-		pss = enemySlash.GetComponent<UISprite>();
-		pss.color = Color.grey;
+		UISprite slashSprite = playerSlash.GetComponent<UISprite>();
+		slashSprite.color = Color.grey;
+		slashSprite = enemySlash.GetComponent<UISprite>();
+		slashSprite.color = Color.grey;
 
 		playerDice1.setDieColor(playerDieColor);
 		playerDice2.setDieColor(playerDieColor);

@@ -58,23 +58,23 @@ public class BBLayoutLinkManager : MonoBehaviour {
 	
 	public void preloadLinkSections() {
 		foreach (BBStoryLink aLink in links.Keys) {
-			BBLayoutImage onLink = links[aLink] as BBLayoutImage;
-			onLink.gameObject.SendMessage("preloadSection",SendMessageOptions.DontRequireReceiver);
+			BBLayoutImage linkImage = links[aLink] as BBLayoutImage;
+			linkImage.gameObject.SendMessage("preloadSection",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
 	public void notifyLinks() {
 		foreach (BBStoryLink aLink in links.Keys) {
-			BBLayoutImage onLink = links[aLink] as BBLayoutImage;
-			onLink.gameObject.SendMessage("placeRemoteCollider",SendMessageOptions.DontRequireReceiver);
+			BBLayoutImage linkImage = links[aLink] as BBLayoutImage;
+			linkImage.gameObject.SendMessage("placeRemoteCollider",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
 	public void refreshLinks() {
 		foreach (BBStoryLink aLink in links.Keys) {
-			BBLayoutImage onLink = links[aLink] as BBLayoutImage;
-			refreshLink(onLink);
-			onLink.gameObject.SendMessage("placeRemoteCollider",SendMessageOptions.DontRequireReceiver);
+			BBLayoutImage linkImage = links[aLink] as BBLayoutImage;
+			refreshLink(linkImage);
+			linkImage.gameObject.SendMessage("placeRemoteCollider",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

@@ -183,11 +183,11 @@ public class BBSoundFX : MonoBehaviour
         if(effectsOn == false) {
             return;
         }
-        foreach(AudioSource some in sources) {
-            if(some.isPlaying)
+        foreach(AudioSource source in sources) {
+            if(source.isPlaying)
                 continue;
-            some.clip = clip;
-            some.Play();
+            source.clip = clip;
+            source.Play();
             return;
         }
     }
