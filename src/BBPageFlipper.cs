@@ -53,10 +53,10 @@ public class BBPageFlipper : MonoBehaviour
 		/// </summary>
 		public void setupPageFlip()
 		{
-			float ratio = Camera.mainCamera.orthographicSize;
+			float orthoSize = Camera.mainCamera.orthographicSize;
 			float height = BBOrientationController.screenHeight;
 			height = height/2;
-			float barToPointsRatio = ratio/height;
+			float barToPointsRatio = orthoSize/height;
 			
 			float barWidth = BBOrientationController.screenWidth;
 			barWidth = barWidth*barToPointsRatio;
