@@ -266,7 +266,6 @@ public class BBCloudDownload : MonoBehaviour
 
 
 		string manifestFilename =fileNameForSet(configSet,"_manifest.txt");
-		string bookFilename =fileNameForSet(configSet,"_external.txt");
 		
 		string currentManifest =BBSystemHelper.stringWithContentsOfFile(manifestFilename);
 		if(currentManifest==manifest)

@@ -399,8 +399,6 @@ public class BBEditorGUI : MonoBehaviour
 		buttonRect.x += gutter + 275; 
 		buttonRect.y += gutter; 
 		
-		Rect secondColumnButtonRect = buttonRect;
-		secondColumnButtonRect.x += gutter+buttonRect.width;
 		
 		
 		Rect labelRect = buttonRect;
@@ -419,7 +417,6 @@ public class BBEditorGUI : MonoBehaviour
 		
 		buttonRect.y += gutter + buttonRect.height;
 		labelRect.y = buttonRect.y;
-		secondColumnButtonRect.y = buttonRect.y;
 		
 		List<string> sortedKeys = new List<string>();
 		
@@ -457,7 +454,6 @@ public class BBEditorGUI : MonoBehaviour
 			
 			buttonRect.y += gutter + buttonRect.height;
 			labelRect.y = buttonRect.y;
-			secondColumnButtonRect.y = buttonRect.y;
 			searchRowCount++;
 			
 			
